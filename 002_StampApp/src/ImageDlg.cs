@@ -195,7 +195,7 @@ namespace StampApp {
             Color rColor;
             // A Misc-kind colour opens the picker on stmData.misc.color instead of its own value,
             // and ColorString is given the same colour for display.
-            if (img.mono_color.kind == Color.Kind.Misc) {
+            if (img.mono_color.kind == Color.ColorKind.COMMON) {
                 rColor = stmData.misc.color;
             }
             else {
@@ -204,7 +204,7 @@ namespace StampApp {
             ColorSelect cs = new ColorSelect(rColor);
             if (cs.ShowDialog() == DialogResult.OK) {
                 img.mono_color = cs.color.Clone();
-                colorTxt.Text = img.mono_color.ColorString(img.mono_color.kind == Color.Kind.Misc ? stmData.misc.color : null);
+                colorTxt.Text = img.mono_color.ColorString(img.mono_color.kind == Color.ColorKind.COMMON ? stmData.misc.color : null);
                 //
                 stmFrm.Renew_stamp();
             }
@@ -311,7 +311,7 @@ namespace StampApp {
         private void bColorBtn_Clicked(object sender, EventArgs e)
         {
             Color rColor;
-            if (img.border_color.kind == Color.Kind.Misc) {
+            if (img.border_color.kind == Color.ColorKind.COMMON) {
                 rColor = stmData.misc.color;
             }
             else {
@@ -321,7 +321,7 @@ namespace StampApp {
             if (cs.ShowDialog() == DialogResult.OK) {
                 cs.color.ColorCopy(img.border_color);
                 img.border_color.kind = cs.color.kind;
-                bColorTxt.Text = img.border_color.ColorString(img.border_color.kind == Color.Kind.Misc ? stmData.misc.color : null);
+                bColorTxt.Text = img.border_color.ColorString(img.border_color.kind == Color.ColorKind.COMMON ? stmData.misc.color : null);
                 //
                 stmFrm.Renew_stamp();
             }
@@ -337,7 +337,7 @@ namespace StampApp {
         private void bBackCoorBtn_Clicked(object sender, EventArgs e)
         {
             Color rColor;
-            if (img.background_color.kind == Color.Kind.Misc) {
+            if (img.background_color.kind == Color.ColorKind.COMMON) {
                 rColor = stmData.misc.color;
             }
             else {
@@ -347,7 +347,7 @@ namespace StampApp {
             if (cs.ShowDialog() == DialogResult.OK) {
                 cs.color.ColorCopy(img.background_color);
                 img.background_color.kind = cs.color.kind;
-                bBackColorTxt.Text = img.background_color.ColorString(img.background_color.kind == Color.Kind.Misc ? stmData.misc.color : null);
+                bBackColorTxt.Text = img.background_color.ColorString(img.background_color.kind == Color.ColorKind.COMMON ? stmData.misc.color : null);
                 //
                 stmFrm.Renew_stamp();
             }
@@ -356,7 +356,7 @@ namespace StampApp {
         //  モノ色表示
         private void show_mono_color(Color c)
         {
-            colorTxt.Text = c.ColorString(c.kind == Color.Kind.Misc ? stmData.misc.color : null);
+            colorTxt.Text = c.ColorString(c.kind == Color.ColorKind.COMMON ? stmData.misc.color : null);
         }
         //  読み込み時　設定値表示
         private void Image_Load(object sender, EventArgs e)
@@ -376,12 +376,12 @@ namespace StampApp {
             padTNum.Text = img.expand[2].ToString();
             padBNum.Text = img.expand[3].ToString();
             colorTxt.Enabled = colorBtn.Enabled = monochromeChk.Checked = img.mono_flag;
-            colorTxt.Text = img.mono_color.ColorString(img.mono_color.kind == Color.Kind.Misc ? stmData.misc.color : null);
+            colorTxt.Text = img.mono_color.ColorString(img.mono_color.kind == Color.ColorKind.COMMON ? stmData.misc.color : null);
             borderChk.Checked = borderGrp.Enabled = img.border_flag;
-            bColorTxt.Text = img.border_color.ColorString(img.border_color.kind == Color.Kind.Misc ? stmData.misc.color : null);
+            bColorTxt.Text = img.border_color.ColorString(img.border_color.kind == Color.ColorKind.COMMON ? stmData.misc.color : null);
             bWidthNum.Text = img.border_width.ToString();
             bBackColorChk.Checked = img.background_flag;
-            bBackColorTxt.Text = img.background_color.ColorString(img.background_color.kind == Color.Kind.Misc ? stmData.misc.color : null);
+            bBackColorTxt.Text = img.background_color.ColorString(img.background_color.kind == Color.ColorKind.COMMON ? stmData.misc.color : null);
         }
         //  表示完了
         private void Image_Loaded(object sender, EventArgs e)

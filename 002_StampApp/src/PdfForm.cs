@@ -765,7 +765,7 @@ public class PdfForm : Form {
       foregroundPict.Parent = pdfPict;
       foregroundPict.Size = pdfPict.Size;
       foregroundPict.Location = new System.Drawing.Point(0, 0);
-      foregroundPict.BackColor = Color.Transparent;
+      foregroundPict.BackColor = System.Drawing.Color.Transparent;
       var placeHolderW = foregroundPict.Width;
       var placeHolderH = foregroundPict.Height;
       foregroundPict.Image = new Bitmap(placeHolderW, placeHolderH);
@@ -1181,14 +1181,14 @@ public class PdfForm : Form {
       }
     }
     private void clean_stamp() {
-      fore.Clear(Color.FromArgb(0));
+      fore.Clear(System.Drawing.Color.FromArgb(0));
       foregroundPict.Invalidate();
       mm_F_Save.Enabled = mm_F_xMl.Enabled = done = false;
     }
     private void foregroundPict_MLeaved(object sender, EventArgs e) {
       // Once the stamp is fixed, leaving the picture keeps it drawn.
       if (!done) {
-        fore.Clear(Color.FromArgb(0));
+        fore.Clear(System.Drawing.Color.FromArgb(0));
         foregroundPict.Invalidate();
       }
     }
@@ -1205,7 +1205,7 @@ public class PdfForm : Form {
         // Y is stored from the bottom edge, as the save code expects.
         stampPosY = pdfPict.ClientRectangle.Height - y;
         // スタンプを描く
-        fore.Clear(Color.FromArgb(0));
+        fore.Clear(System.Drawing.Color.FromArgb(0));
         // Subtracting stampY puts the stamp's bottom-left corner at the cursor.
         fore.DrawImage(stampScaled, x + offsetX, y - offsetY - stampY);
         this.foregroundPict.Invalidate();

@@ -17,10 +17,18 @@ namespace StampApp {
         public int viewingDpi = 72;
         public int printingDpi = 150;
         public int stampSizeMode = 0;
-        static public string PATH;
+        public string PATH;
         public string lastStampSetting;
         public string lastPdf = "";
         public bool useFontNameOnly = false;
+        public string lastImgData = "";
+        // 押印画面 (PF)
+        public int pdfSizeMode = 0;
+        public int width = 0;
+        public int height = 0;
+        public int layer = 0;
+        public string annotCreator = "";
+        public string annotTitle = "";
 
         public StampAppSetting()
         {}
@@ -33,7 +41,6 @@ namespace StampApp {
         public StampAppSetting(String ext) {
             string apName = Path.GetFileNameWithoutExtension(Application.ExecutablePath);
             string lmName = apName + "." + ext;
-            // PATH is static, so it is shared by every instance.
             PATH = Application.LocalUserAppDataPath + @"/" + lmName;
             string dir = Path.GetDirectoryName(PATH);
             if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
@@ -58,8 +65,7 @@ namespace StampApp {
         /// holds just the root element.
         /// </summary>
         public void Save() {
-            // The parameterless constructor never sets PATH, so Save does nothing until some
-            // constructor with an ext has run.
+            // The parameterless constructor never sets PATH, so such an instance never writes.
             if (PATH == null || PATH.Length <= 0) return;
             string apName = Path.GetFileNameWithoutExtension(Application.ExecutablePath);
             XmlDocument document = new XmlDocument();

@@ -534,7 +534,7 @@ namespace StampApp {
             clipChk.Checked = stmData.border.clip;
             // Clipping applies only to the ellipse border, so the box is hidden for the other
             // kinds.
-            if (stmData.border.kind == BorderKind.ellipse) {
+            if (stmData.border.kind == BorderKind.ELLIPSE) {
                 clipChk.Visible = true;
             }
             else {
@@ -1767,14 +1767,14 @@ namespace StampApp {
             stmData.border.kind = (BorderKind)borderKindTab.SelectedIndex;
 
             switch (stmData.border.kind) {
-                case BorderKind.ellipse:
+                case BorderKind.ELLIPSE:
                     clipChk.Visible = true;
                     tspaceLbl.Enabled = rspaceLbl.Enabled = true;
                     spaceTNum.Enabled = spaceRNum.Enabled = true;
                     clipChk.Enabled = true;
                     break;
-                case BorderKind.circle:
-                case BorderKind.rectangle:
+                case BorderKind.CIRCLE:
+                case BorderKind.RECTANGLE:
                     clipChk.Visible = false;
                     tspaceLbl.Enabled = rspaceLbl.Enabled = false;
                     spaceTNum.Enabled = spaceRNum.Enabled = false;
@@ -1904,7 +1904,7 @@ namespace StampApp {
 
                     ccValNum1.MaximumValue = ccValNum2.MaximumValue = ccValNum3.MaximumValue = 255;
                     ccValNum1.ParticleInt = ccValNum2.ParticleInt = ccValNum3.ParticleInt = 5;
-                    ccValNum1.NumKind = ccValNum2.NumKind = ccValNum3.NumKind = NumberKind.Integer;
+                    ccValNum1.NumKind = ccValNum2.NumKind = ccValNum3.NumKind = NumberKind.整数;
 
                     // Setting Text fires ccVal_Changed for each box, which writes the value
                     // straight back.
@@ -1925,7 +1925,7 @@ namespace StampApp {
                     ccValLbl3.Text = "Yellow";
                     ccValLbl4.Text = "Black";
 
-                    ccValNum1.NumKind = ccValNum2.NumKind = ccValNum3.NumKind = ccValNum4.NumKind = NumberKind.Float;
+                    ccValNum1.NumKind = ccValNum2.NumKind = ccValNum3.NumKind = ccValNum4.NumKind = NumberKind.実数;
                     ccValNum1.MaximumValue = ccValNum2.MaximumValue = ccValNum3.MaximumValue = ccValNum4.MaximumValue = 1;
                     ccValNum1.ParticleFloat = ccValNum2.ParticleFloat = ccValNum3.ParticleFloat = ccValNum4.ParticleFloat = 0.05f;
 
@@ -1943,7 +1943,7 @@ namespace StampApp {
                     ccValLbl1.Text = "Gray";
                     ccValLbl2.Text = ccValLbl3.Text = ccValLbl4.Text = "";
 
-                    ccValNum1.NumKind = NumberKind.Float;
+                    ccValNum1.NumKind = NumberKind.実数;
                     ccValNum1.MaximumValue = 1;
                     ccValNum1.ParticleFloat = 0.05f;
 
@@ -2856,7 +2856,7 @@ namespace StampApp {
             pageWidthNum.MaximumValue = 0;
             pageWidthNum.MinimumValue = 1;
             pageWidthNum.Name = "pageWidthNum";
-            pageWidthNum.NumKind = NumberKind.Integer;
+            pageWidthNum.NumKind = NumberKind.整数;
             pageWidthNum.ParticleFloat = 0.25f;
             pageWidthNum.Size = new Size(58, 19);
             pageWidthNum.TabIndex = 50;
@@ -2869,7 +2869,7 @@ namespace StampApp {
             pageHeightNum.MaximumValue = 0;
             pageHeightNum.MinimumValue = 1;
             pageHeightNum.Name = "pageHeightNum";
-            pageHeightNum.NumKind = NumberKind.Integer;
+            pageHeightNum.NumKind = NumberKind.整数;
             pageHeightNum.ParticleFloat = 0.25f;
             pageHeightNum.Size = new Size(58, 19);
             pageHeightNum.TabIndex = 49;

@@ -837,5 +837,24 @@ namespace StampApp
         /// Counts every stamp element, though StampData reads only the first.
         /// </summary>
         public int StampCount { get { return stampCount; } }
+
+        /// <summary>
+        /// True when the file was loaded and parsed, whatever its root element is.
+        /// </summary>
+        public bool Exist { get { return doc != null; } }
+
+        /// <summary>
+        /// The document's root element, whatever its name; null when the file did not load.
+        /// </summary>
+        public XmlNode documentElement { get { return doc == null ? null : doc.DocumentElement; } }
+
+        /// <summary>
+        /// The text of parent's first child element called name; "" when there is none.
+        /// </summary>
+        public string ElementValue(XmlElement parent, string name)
+        {
+            XmlNode node = parent == null ? null : parent[name];
+            return node == null ? "" : node.InnerText;
+        }
     }
 }
