@@ -277,7 +277,9 @@ namespace PDFTools.PDFStructure
         {
             GraphicsPath path = new GraphicsPath();
             float em = t.size * K, cw = t.size * t.sx, ch = t.size * t.sy;
-            using (StringFormat sf = new StringFormat(StringFormat.GenericTypographic)) {
+            // centred in its cell; the layout box is larger than the cell, since a line that
+            // does not fit its box may be dropped
+            using (StringFormat sf = new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.NoClip)) {
                 sf.Alignment = sf.LineAlignment = StringAlignment.Center;
                 for (int i = 0; i < t.chars.Length; i++) {
                     RectangleF cell = t.vertical
@@ -286,9 +288,9 @@ namespace PDFTools.PDFStructure
                     RectangleF b = ToBitmap(cell);
                     using (GraphicsPath glyph = new GraphicsPath())
                     using (Matrix m = new Matrix(t.sx, 0, 0, t.sy, b.X, b.Y)) {
-                        glyph.AddString(t.chars[i], t.family, (int)FontStyle.Regular, em, new RectangleF(0, 0, em, em), sf);
+                        glyph.AddString(t.chars[i], t.family, (int)FontStyle.Regular, em, new RectangleF(-em, -em, 3 * em, 3 * em), sf);
                         glyph.Transform(m);
-                        path.AddPath(glyph, false);
+                        if (glyph.PointCount > 0) path.AddPath(glyph, false);
                     }
                 }
             }

@@ -122,10 +122,10 @@ namespace PDFTools.PDFStructure
 
         void Keep(PdfDocument pdf)
         {
+            pageCount = pdf.PageCount;
             MemoryStream ms = new MemoryStream();
             pdf.Save(ms, false);
             doc = ms.ToArray();
-            pageCount = pdf.PageCount;
         }
 
         // Stamping //
@@ -294,15 +294,17 @@ namespace PDFTools.PDFStructure
                 return (int)(doc == null ? Erresult.ERR_NO_DOC : Erresult.ERR_PAGE);
             }
             bool alpha = format == 5;
-            stride = alpha ? width * 4 : (width * 3 + 3) / 4 * 4;
+            // Mono's libgdiplus reads a 24-bit Bitmap built over a buffer as 4 bytes a pixel
+            int size = alpha || Type.GetType("Mono.Runtime") != null ? 4 : 3;
+            stride = (width * size + 3) / 4 * 4;
             byte[] buffer = alpha ? pixels : new byte[stride * height];
             if (!alpha) {
                 for (int y = 0; y < height; y++) {
                     for (int x = 0; x < width; x++) {
                         int s = (y * width + x) * 4;
                         int a = pixels[s + 3];
-                        for (int c = 0; c < 3; c++) {
-                            buffer[y * stride + x * 3 + c] = (byte)((pixels[s + c] * a + 255 * (255 - a)) / 255);
+                        for (int c = 0; c < size; c++) {
+                            buffer[y * stride + x * size + c] = (byte)(c == 3 ? 255 : (pixels[s + c] * a + 255 * (255 - a)) / 255);
                         }
                     }
                 }
