@@ -375,13 +375,15 @@ namespace StampApp {
 
         /// <summary>
         /// Returns a new Bitmap that the caller must dispose. It keeps the source DPI metadata, so
-        /// the physical size changes with the pixel size.
+        /// the physical size changes with the pixel size. Mono's libgdiplus gives bitmaps no DPI
+        /// (0), which SetResolution refuses; such a source leaves the default.
         /// </summary>
         public static Image ResizeImage(Image image, int width, int height) {
             var rect = new Rectangle(0, 0, width, height);
 
             Bitmap dstImage = new Bitmap(width, height);
-            dstImage.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+            if (image.HorizontalResolution > 0 && image.VerticalResolution > 0)
+                dstImage.SetResolution(image.HorizontalResolution, image.VerticalResolution);
 
             using (var g = Graphics.FromImage(dstImage)) {
                 // SourceCopy replaces destination pixels, including alpha, instead of blending

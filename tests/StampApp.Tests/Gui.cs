@@ -21,7 +21,7 @@ namespace StampApp.Tests
     static class Gui
     {
         const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-        static readonly Queue<Func<Form, bool>> answers = new Queue<Func<Form, bool>>();
+        static readonly Queue<Tuple<Func<Form, bool>, Action<Form>>> answers = new Queue<Tuple<Func<Form, bool>, Action<Form>>>();
         static System.Windows.Forms.Timer timer;
         public static readonly List<string> Messages = new List<string>();
 
@@ -137,21 +137,26 @@ namespace StampApp.Tests
         }
 
         // Answers //
-        static void Enqueue(Func<Form, bool> answer)
+        /// <summary>
+        /// Queues an answer: act runs on the next open dialog that match accepts, once it shows.
+        /// </summary>
+        static void Enqueue(Func<Form, bool> match, Action<Form> act)
         {
-            answers.Enqueue(answer);
+            answers.Enqueue(Tuple.Create(match, act));
             if (timer != null) return;
             timer = new System.Windows.Forms.Timer { Interval = 50 };
             Stopwatch idle = Stopwatch.StartNew();
             timer.Tick += (s, e) => {
-                Form[] open = Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToArray();
-                if (answers.Count > 0 && open.Length > 0 && answers.Peek()(open.Last())) {
-                    answers.Dequeue();
+                Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
+                if (top == null) {
                     idle.Restart();
-                } else if (open.Length > 0 && idle.ElapsedMilliseconds > 15000) {
+                } else if (answers.Count > 0 && answers.Peek().Item1(top)) {
+                    idle.Restart();
+                    answers.Dequeue().Item2(top);
+                } else if (idle.ElapsedMilliseconds > 15000) {
                     // a dialog nobody answers: close it, so the test fails instead of hanging
-                    Messages.Add("unanswered: " + open.Last().Text);
-                    open.Last().DialogResult = DialogResult.Cancel;
+                    Messages.Add("unanswered: " + top.Text);
+                    top.DialogResult = DialogResult.Cancel;
                     idle.Restart();
                 }
             };
@@ -163,24 +168,23 @@ namespace StampApp.Tests
         /// </summary>
         public static void Answer<T>(Action<T> answer) where T : Form
         {
-            Enqueue(f => {
-                T t = f as T;
-                if (t == null) return false;
-                answer(t);
-                return true;
-            });
+            Enqueue(f => f is T, f => answer((T)f));
         }
 
         /// <summary>
-        /// Answers the next dialog by pressing the button that gives result.
+        /// Answers the next T by pressing its button that gives result, after before.
         /// </summary>
         public static void Press<T>(DialogResult result, Action<T> before = null) where T : Form
         {
             Answer<T>(f => {
                 before?.Invoke(f);
-                Button b = AllControls(f).OfType<Button>().First(x => x.DialogResult == result);
-                b.PerformClick();
+                AllControls(f).OfType<Button>().First(b => b.DialogResult == result).PerformClick();
             });
+        }
+
+        static CommonDialog Owner(Form f)
+        {
+            return f.GetType().Name == "DialogForm" ? Get(f, "owner") as CommonDialog : null;
         }
 
         /// <summary>
@@ -188,12 +192,9 @@ namespace StampApp.Tests
         /// </summary>
         public static void AnswerFile(string path)
         {
-            Enqueue(f => {
-                FileDialog dialog = f.GetType().Name == "DialogForm" ? Get(f, "owner") as FileDialog : null;
-                if (dialog == null) return false;
-                Get<ComboBox>(dialog, "fileNameComboBox").Text = path;
-                Get<Button>(dialog, "openSaveButton").PerformClick();
-                return true;
+            Enqueue(f => Owner(f) is FileDialog, f => {
+                Get<ComboBox>(Owner(f), "fileNameComboBox").Text = path;
+                Get<Button>(Owner(f), "openSaveButton").PerformClick();
             });
         }
 
@@ -202,12 +203,7 @@ namespace StampApp.Tests
         /// </summary>
         public static void AnswerFolder()
         {
-            Enqueue(f => {
-                FolderBrowserDialog dialog = f.GetType().Name == "DialogForm" ? Get(f, "owner") as FolderBrowserDialog : null;
-                if (dialog == null) return false;
-                Get<Button>(dialog, "okButton").PerformClick();
-                return true;
-            });
+            Enqueue(f => Owner(f) is FolderBrowserDialog, f => Get<Button>(Owner(f), "okButton").PerformClick());
         }
 
         /// <summary>
@@ -215,11 +211,9 @@ namespace StampApp.Tests
         /// </summary>
         public static void AnswerMessage()
         {
-            Enqueue(f => {
-                if (f.GetType().Name != "MessageBoxForm") return false;
+            Enqueue(f => f.GetType().Name == "MessageBoxForm", f => {
                 Messages.Add(Get<string>(f, "msgbox_text"));
                 Get<Button[]>(f, "buttons")[0].PerformClick();
-                return true;
             });
         }
 
@@ -229,6 +223,15 @@ namespace StampApp.Tests
         public static void Answered()
         {
             Pump(() => answers.Count == 0);
+        }
+
+        /// <summary>
+        /// Forgets the answers and messages of an earlier test.
+        /// </summary>
+        public static void Reset()
+        {
+            answers.Clear();
+            Messages.Clear();
         }
 
         public static IEnumerable<Control> AllControls(Control c)
@@ -244,6 +247,96 @@ namespace StampApp.Tests
             string dir = Path.Combine(Path.GetTempPath(), "stampapp-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
+        }
+
+        // Files //
+        /// <summary>
+        /// A PDF of blank 400 x 500 pages.
+        /// </summary>
+        public static string Pdf(string dir, int pages, string name = "in.pdf")
+        {
+            string path = Path.Combine(dir, name);
+            using (PdfSharp.Pdf.PdfDocument pdf = new PdfSharp.Pdf.PdfDocument()) {
+                for (int i = 0; i < pages; i++) {
+                    PdfSharp.Pdf.PdfPage page = pdf.AddPage();
+                    page.Width = PdfSharp.Drawing.XUnit.FromPoint(400);
+                    page.Height = PdfSharp.Drawing.XUnit.FromPoint(500);
+                }
+                pdf.Save(path);
+            }
+            return path;
+        }
+
+        /// <summary>
+        /// A settings file whose stamp shows one vertical text, "承認" in 60 pt, at pos.
+        /// </summary>
+        public static string Settings(string dir, float x = 0, float y = 0)
+        {
+            StampData s = new StampData();
+            s.stampPos = new[] { x, y };
+            s.text[0].setValue(true, WriteMode.VERTICAL, "承認", null, "IPAGothic", 60, new[] { 1f, 1 }, 1, new[] { 10f, 10, 10, 10 });
+            for (int i = 1; i < s.text.Length; i++) s.text[i].visible_flg = false;
+            string path = Path.Combine(dir, "settings.xml");
+            File.WriteAllText(path, s.CreateXml(false), new System.Text.UnicodeEncoding());
+            return path;
+        }
+
+        // Pictures //
+        /// <summary>
+        /// The default common colour, CMYK 0.188 0.886 0.824 0.051, as the pictures show it.
+        /// </summary>
+        public static bool StampRed(System.Drawing.Color c)
+        {
+            return c.A > 128 && c.R > 150 && c.G < 110 && c.B < 110;
+        }
+
+        /// <summary>
+        /// How many pixels of the picture (in area, when given) are like that.
+        /// </summary>
+        public static int Count(Image image, Func<System.Drawing.Color, bool> like, Rectangle? area = null)
+        {
+            using (Bitmap b = new Bitmap(image)) {
+                Rectangle r = area ?? new Rectangle(0, 0, b.Width, b.Height);
+                r.Intersect(new Rectangle(0, 0, b.Width, b.Height));
+                int n = 0;
+                for (int y = r.Top; y < r.Bottom; y++) {
+                    for (int x = r.Left; x < r.Right; x++) {
+                        if (like(b.GetPixel(x, y))) n++;
+                    }
+                }
+                return n;
+            }
+        }
+
+        /// <summary>
+        /// A page of a PDF file as pixels, 1 pixel a point.
+        /// </summary>
+        public static Bitmap RenderPdf(string file, int page)
+        {
+            using (var reader = Docnet.Core.DocLib.Instance.GetDocReader(File.ReadAllBytes(file), new Docnet.Core.Models.PageDimensions(1.0)))
+            using (var pageReader = reader.GetPageReader(page - 1)) {
+                int w = pageReader.GetPageWidth(), h = pageReader.GetPageHeight();
+                byte[] bgra = pageReader.GetImage();
+                Bitmap b = new Bitmap(w, h, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                for (int y = 0; y < h; y++) {
+                    for (int x = 0; x < w; x++) {
+                        int i = (y * w + x) * 4;
+                        b.SetPixel(x, y, System.Drawing.Color.FromArgb(bgra[i + 3], bgra[i + 2], bgra[i + 1], bgra[i]));
+                    }
+                }
+                return b;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Each test starts with no answers or messages left from another.
+    /// </summary>
+    public abstract class GuiTest
+    {
+        protected GuiTest()
+        {
+            Gui.Reset();
         }
     }
 }
