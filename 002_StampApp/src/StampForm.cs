@@ -125,8 +125,9 @@ namespace StampApp {
                 }
             }
 
-            // The callback runs on the UI thread through Invoke, because PictureBox must not be
-            // touched from the task thread.
+            // The callback runs on the UI thread through BeginInvoke, because PictureBox must not
+            // be touched from the task thread. It is not waited for under the lock, which the UI
+            // thread may be waiting on in this method.
             var t = CreateNewImage(this, () => {
                 stampPict.Image = stampImg.img;
             });
@@ -181,7 +182,7 @@ namespace StampApp {
                 lock (taskFlag) {
                     // When another request came in meanwhile, this image is already stale and is
                     // not shown. The rerun below will show the newer one.
-                    if (! taskFlag.waiting) control.Invoke(callback);
+                    if (! taskFlag.waiting) control.BeginInvoke(callback);
 
                     taskFlag.running = false;
                     if (taskFlag.waiting) {

@@ -65,6 +65,14 @@ namespace StampApp.Tests
         }
 
         /// <summary>
+        /// Clicks a check box as the mouse does (Mono raises CheckStateChanged only then).
+        /// </summary>
+        public static void Toggle(CheckBox box)
+        {
+            typeof(Control).GetMethod("OnClick", Any).Invoke(box, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>
         /// The editor as its Load leaves it after an accepted key. Load is detached; the fields it
         /// sets after the check (the Stamper, the stamp data) are set here, from the stamp file
         /// when one is given, and the form's own methods fill the controls.
@@ -115,6 +123,14 @@ namespace StampApp.Tests
             Image before = Get<PictureBox>(form, "stampPict").Image;
             act();
             Pump(() => Get<PictureBox>(form, "stampPict").Image != before);
+            Settle(form);
+        }
+
+        /// <summary>
+        /// Waits until no preview is being drawn.
+        /// </summary>
+        public static void Settle(StampForm form)
+        {
             object flag = Get(form, "taskFlag");
             int quiet = 0;
             Pump(() => {
@@ -151,8 +167,10 @@ namespace StampApp.Tests
                 if (top == null) {
                     idle.Restart();
                 } else if (answers.Count > 0 && answers.Peek().Item1(top)) {
+                    // after this tick, so that the timer answers the dialogs the answer opens
                     idle.Restart();
-                    answers.Dequeue().Item2(top);
+                    Action<Form> answer = answers.Dequeue().Item2;
+                    top.BeginInvoke((Action)(() => answer(top)));
                 } else if (idle.ElapsedMilliseconds > 15000) {
                     // a dialog nobody answers: close it, so the test fails instead of hanging
                     Messages.Add("unanswered: " + top.Text);
@@ -164,11 +182,11 @@ namespace StampApp.Tests
         }
 
         /// <summary>
-        /// Answers the next dialog, which must be a T.
+        /// Answers the next dialog, which must be a T, once ready says so.
         /// </summary>
-        public static void Answer<T>(Action<T> answer) where T : Form
+        public static void Answer<T>(Action<T> answer, Func<T, bool> ready = null) where T : Form
         {
-            Enqueue(f => f is T, f => answer((T)f));
+            Enqueue(f => f is T && (ready == null || ready((T)f)), f => answer((T)f));
         }
 
         /// <summary>
@@ -288,6 +306,36 @@ namespace StampApp.Tests
         public static bool StampRed(System.Drawing.Color c)
         {
             return c.A > 128 && c.R > 150 && c.G < 110 && c.B < 110;
+        }
+
+        /// <summary>
+        /// The box around the pixels of the picture that are like that; empty when none is.
+        /// </summary>
+        public static Rectangle Ink(Image image, Func<System.Drawing.Color, bool> like)
+        {
+            using (Bitmap b = new Bitmap(image)) {
+                int left = b.Width, top = b.Height, right = -1, bottom = -1;
+                for (int y = 0; y < b.Height; y++) {
+                    for (int x = 0; x < b.Width; x++) {
+                        if (!like(b.GetPixel(x, y))) continue;
+                        left = Math.Min(left, x);
+                        right = Math.Max(right, x);
+                        top = Math.Min(top, y);
+                        bottom = Math.Max(bottom, y);
+                    }
+                }
+                return right < 0 ? Rectangle.Empty : Rectangle.FromLTRB(left, top, right + 1, bottom + 1);
+            }
+        }
+
+        /// <summary>
+        /// The rectangles differ by 2 pixels at most on each side.
+        /// </summary>
+        public static void Near(Rectangle expected, Rectangle actual)
+        {
+            Assert.True(Math.Abs(expected.Left - actual.Left) <= 2 && Math.Abs(expected.Top - actual.Top) <= 2 &&
+                        Math.Abs(expected.Right - actual.Right) <= 2 && Math.Abs(expected.Bottom - actual.Bottom) <= 2,
+                        "expected " + expected + ", got " + actual);
         }
 
         /// <summary>

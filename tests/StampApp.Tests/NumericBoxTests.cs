@@ -25,7 +25,7 @@ namespace StampApp.Tests
                 OnKeyDown(new KeyEventArgs(key));
             }
 
-            public void Paste()
+            public void PasteKey()
             {
                 Message m = Message.Create(Handle, 0x0302, IntPtr.Zero, IntPtr.Zero);
                 WndProc(ref m);
@@ -60,7 +60,7 @@ namespace StampApp.Tests
 
                 Clipboard.SetText("123");
                 box.Text = "7";
-                box.Paste();
+                box.PasteKey();
                 Assert.Equal("7", box.Text);
             }
             using (Box box = new Box { NumKind = NumberKind.整数, MaximumValue = 255, ParticleInt = 5, CanMinusValue = false }) {
