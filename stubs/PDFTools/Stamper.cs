@@ -397,7 +397,11 @@ namespace PDFTools.PDFStructure
                 using (Bitmap bmp = PageBitmap(page, true)) {
                     MemoryStream png = new MemoryStream();
                     bmp.Save(png, ImageFormat.Png);
-                    float w = bmp.Width * 72f / dpi, h = bmp.Height * 72f / dpi;
+                    double w, h;
+                    using (PdfDocument pdf = Open(doc, "")) {
+                        w = pdf.Pages[page - 1].Width.Point;
+                        h = pdf.Pages[page - 1].Height.Point;
+                    }
                     File.WriteAllText(file, string.Format(System.Globalization.CultureInfo.InvariantCulture,
                         "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n" +
                         "<svg xmlns=\"http://www.w3.org/2000/svg\" xmlns:xlink=\"http://www.w3.org/1999/xlink\" " +

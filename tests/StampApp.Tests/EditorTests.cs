@@ -22,17 +22,6 @@ namespace StampApp.Tests
             return Gui.Ink(Gui.Preview(form), Gui.StampRed);
         }
 
-        static void Type(StampForm form, string box, string text)
-        {
-            Gui.Render(form, () => C<TextBox>(form, box).Text = text);
-        }
-
-        static void Pick(StampForm form, string list, int index)
-        {
-            object c = Gui.Get(form, list);
-            Gui.Render(form, () => c.GetType().GetProperty("SelectedIndex").SetValue(c, index));
-        }
-
         // ColorSelect answered with an RGB colour
         static void ChooseRgb(string r, string g, string b)
         {
@@ -69,33 +58,33 @@ namespace StampApp.Tests
             using (StampForm form = Gui.Editor()) {
                 StampText t = Gui.Data(form).text[0];
                 Rectangle start = Ink(form);
-                Type(form, "fontSizeNum", "50");
+                Gui.Type(form, "fontSizeNum", "50");
                 Assert.Equal(50, t.font_size);
                 Rectangle small = Ink(form);
                 Assert.True(small.Height < start.Height * 0.7);
-                Type(form, "textTxt", "山田太郎");
+                Gui.Type(form, "textTxt", "山田太郎");
                 Assert.Equal("文字列1 (山田太郎)", C<ComboBox>(form, "textNumCmb").Items[0]);
                 Assert.True(Ink(form).Height > small.Height * 1.7);
-                Pick(form, "wmodeCmb", 0);
+                Gui.Pick(form, "wmodeCmb", 0);
                 Rectangle h = Ink(form);
                 Assert.Equal(WriteMode.HORIZONTAL, t.wmode);
                 Assert.True(h.Width > h.Height * 3);
-                Type(form, "tscaleYNum", "2");
+                Gui.Type(form, "tscaleYNum", "2");
                 Assert.True(Ink(form).Height > h.Height * 1.7);
-                Type(form, "cspaceNum", "20");
+                Gui.Type(form, "cspaceNum", "20");
                 Assert.InRange(Ink(form).Width - h.Width, 55, 65);
-                Type(form, "spaceLNum", "60");
+                Gui.Type(form, "spaceLNum", "60");
                 Assert.InRange(Ink(form).Left - h.Left, 40, 44);
                 int thin = Gui.Count(Gui.Preview(form), Gui.StampRed);
-                Pick(form, "boldCmb", 5);
+                Gui.Pick(form, "boldCmb", 5);
                 Assert.Equal(4, t.bolden);
                 Assert.True(Gui.Count(Gui.Preview(form), Gui.StampRed) > thin * 1.2);
 
-                Type(form, "textTxt", "Ag");
+                Gui.Type(form, "textTxt", "Ag");
                 ComboBox fonts = C<ComboBox>(form, "fontListCmb");
-                Pick(form, "fontListCmb", fonts.FindStringExact("DejaVu Sans"));
+                Gui.Pick(form, "fontListCmb", fonts.FindStringExact("DejaVu Sans"));
                 Rectangle sans = Ink(form);
-                Pick(form, "fontListCmb", fonts.FindStringExact("DejaVu Serif"));
+                Gui.Pick(form, "fontListCmb", fonts.FindStringExact("DejaVu Serif"));
                 Assert.Equal("DejaVu Serif", t.font_name);
                 Assert.NotEqual(sans, Ink(form));
 
@@ -116,19 +105,19 @@ namespace StampApp.Tests
             using (StampForm form = Gui.Editor()) {
                 StampData data = Gui.Data(form);
                 Rectangle start = Ink(form);
-                Type(form, "pageWidthNum", "400");
-                Type(form, "pageHeightNum", "350");
+                Gui.Type(form, "pageWidthNum", "400");
+                Gui.Type(form, "pageHeightNum", "350");
                 Assert.Equal(new Size(400, 350), Gui.Preview(form).Size);
                 Assert.Equal("(14.1 x 12.3 [cm])", C<Label>(form, "stampSize_Lbl").Text);
-                Type(form, "posXNum", "100");
-                Type(form, "posYNum", "20");
+                Gui.Type(form, "posXNum", "100");
+                Gui.Type(form, "posYNum", "20");
                 Rectangle moved = Ink(form);
                 Assert.InRange(moved.Left - start.Left, 99, 101);
                 Assert.InRange(moved.Bottom - start.Bottom, 33, 35);
-                Type(form, "sscaleXNum", "0.5");
+                Gui.Type(form, "sscaleXNum", "0.5");
                 Assert.Equal(0.5f, data.mtrx[0]);
                 Assert.InRange(Ink(form).Width, moved.Width / 2 - 2, moved.Width / 2 + 2);
-                Type(form, "alphaNum", "50");
+                Gui.Type(form, "alphaNum", "50");
                 Assert.Equal(0.5f, data.alpha);
                 Assert.Equal(0, Gui.Count(Gui.Preview(form), Gui.StampRed));
                 Assert.True(Gui.Count(Gui.Preview(form), c => c.R > 200 && c.G > 120 && c.G < 170) > 500);
@@ -137,7 +126,7 @@ namespace StampApp.Tests
                 Assert.Equal(PictureBoxSizeMode.Zoom, C<PictureBox>(form, "stampPict").SizeMode);
                 Assert.Equal(1, C<StampAppSetting>(form, "SF").stampSizeMode);
 
-                Type(form, "alphaNum", "100");
+                Gui.Type(form, "alphaNum", "100");
                 int letters = Gui.Count(Gui.Preview(form), Gui.StampRed);
                 Gui.Render(form, () => C<CheckBox>(form, "hakubunChk").Checked = true);
                 Assert.True(data.config.hakubun);
@@ -151,26 +140,26 @@ namespace StampApp.Tests
             using (StampForm form = Gui.Editor()) {
                 StampData data = Gui.Data(form);
                 int letters = Gui.Count(Gui.Preview(form), Gui.StampRed);
-                Pick(form, "borderCmb", 1);
+                Gui.Pick(form, "borderCmb", 1);
                 Assert.True(data.border.use);
                 int ellipse = Gui.Count(Gui.Preview(form), Gui.StampRed);
                 Assert.True(ellipse > letters + 500);
-                Type(form, "ellLineWNum", "6");
+                Gui.Type(form, "ellLineWNum", "6");
                 Assert.True(Gui.Count(Gui.Preview(form), Gui.StampRed) > ellipse + 500);
                 Gui.Render(form, () => C<CheckBox>(form, "clipChk").Checked = true);
                 Assert.True(data.border.clip);
 
-                Pick(form, "borderKindTab", 1);
+                Gui.Pick(form, "borderKindTab", 1);
                 Assert.Equal(BorderKind.CIRCLE, data.border.kind);
-                Type(form, "diameterNum", "280");
-                Type(form, "cirLineWNum", "4");
-                Type(form, "cirSubNum", "40");
+                Gui.Type(form, "diameterNum", "280");
+                Gui.Type(form, "cirLineWNum", "4");
+                Gui.Type(form, "cirSubNum", "40");
                 // the circle is centred on the texts, so it reaches left of and below the position
                 Assert.Equal(new[] { 69 - 140f, 125.5f - 140, 280, 280 }, new[] { data.x_pos, data.y_pos, data.width, data.height });
 
-                Pick(form, "borderKindTab", 2);
+                Gui.Pick(form, "borderKindTab", 2);
                 Assert.Equal(BorderKind.RECTANGLE, data.border.kind);
-                Type(form, "recWidthNum", "200");
+                Gui.Type(form, "recWidthNum", "200");
                 Assert.Equal(200, data.width);
 
                 ChooseRgb("0", "0", "0");
@@ -185,25 +174,25 @@ namespace StampApp.Tests
         {
             using (StampForm form = Gui.Editor()) {
                 Color common = Gui.Data(form).misc.color;
-                Pick(form, "commonColorCmb", 0);
+                Gui.Pick(form, "commonColorCmb", 0);
                 Assert.Equal("217", C<NumericBox>(form, "ccValNum1").Text);
-                Type(form, "ccValNum1", "0");
-                Type(form, "ccValNum2", "128");
-                Type(form, "ccValNum3", "0");
+                Gui.Type(form, "ccValNum1", "0");
+                Gui.Type(form, "ccValNum2", "128");
+                Gui.Type(form, "ccValNum3", "0");
                 Assert.Equal(new byte[] { 0, 128, 0 }, common.rgb);
                 Assert.True(Gui.Count(Gui.Preview(form), c => c.G > 110 && c.R < 40 && c.B < 40) > 1000);
                 Assert.StartsWith("[共通色] R=0, G=128, B=0", C<TextBox>(form, "textColorTxt").Text);
 
-                Pick(form, "commonColorCmb", 1);
-                Type(form, "ccValNum1", "0");
-                Type(form, "ccValNum2", "0");
-                Type(form, "ccValNum3", "0");
-                Type(form, "ccValNum4", "1");
+                Gui.Pick(form, "commonColorCmb", 1);
+                Gui.Type(form, "ccValNum1", "0");
+                Gui.Type(form, "ccValNum2", "0");
+                Gui.Type(form, "ccValNum3", "0");
+                Gui.Type(form, "ccValNum4", "1");
                 Assert.Equal(Color.ColorKind.CMYK, common.kind);
                 Assert.True(Gui.Count(Gui.Preview(form), c => c.R < 30 && c.G < 30 && c.B < 30) > 1000);
 
-                Pick(form, "commonColorCmb", 2);
-                Type(form, "ccValNum1", "0.5");
+                Gui.Pick(form, "commonColorCmb", 2);
+                Gui.Type(form, "ccValNum1", "0.5");
                 Assert.Equal(0.5f, common.gray);
                 Assert.True(Gui.Count(Gui.Preview(form), c => Math.Abs(c.R - 128) < 10 && c.R == c.G && c.G == c.B) > 1000);
             }
@@ -213,17 +202,17 @@ namespace StampApp.Tests
         public void NewOpenSaveAsAndSave()
         {
             using (StampForm form = Gui.Editor()) {
-                Type(form, "textTxt", "保存");
-                Type(form, "fontSizeNum", "80");
-                Pick(form, "borderCmb", 1);
-                Pick(form, "borderKindTab", 1);
-                Pick(form, "commonColorCmb", 0);
+                Gui.Type(form, "textTxt", "保存");
+                Gui.Type(form, "fontSizeNum", "80");
+                Gui.Pick(form, "borderCmb", 1);
+                Gui.Pick(form, "borderKindTab", 1);
+                Gui.Pick(form, "commonColorCmb", 0);
                 string stm = Path.Combine(dir, "seal.stm");
                 Gui.AnswerFile(stm);
                 Gui.Click(form, "mm_File_AltNamed_Clicked");
                 Assert.Equal("電子印鑑 - seal", form.Text);
                 Assert.Equal(stm, C<StampAppSetting>(form, "SF").lastStampSetting);
-                Type(form, "textTxt", "上書き");
+                Gui.Type(form, "textTxt", "上書き");
                 Gui.Click(form, "mm_File_Save_Clicked");    // the file exists: no dialog
 
                 Gui.Render(form, () => Gui.Click(form, "mm_File_New_Clicked"));
@@ -309,7 +298,7 @@ namespace StampApp.Tests
                 Assert.False(data.text[5].visible_flg);
                 Assert.Equal(50, data.text[5].font_size);
 
-                Pick(form, "textNumCmb", 5);
+                Gui.Pick(form, "textNumCmb", 5);
                 Gui.Press<IncreaseTextItem>(DialogResult.OK, f => Gui.Get<NumericBox>(f, "itemNum").Text = "0");
                 Gui.Render(form, () => Gui.Click(form, "mm_Set_IncreaseTextItems_Clicked"));
                 Assert.Single(data.text);

@@ -127,6 +127,20 @@ namespace StampApp.Tests
         }
 
         /// <summary>
+        /// Types into a box of the editor, or picks an item of a list, and waits for the preview.
+        /// </summary>
+        public static void Type(StampForm form, string box, string text)
+        {
+            Render(form, () => Get<TextBox>(form, box).Text = text);
+        }
+
+        public static void Pick(StampForm form, string list, int index)
+        {
+            object c = Get(form, list);
+            Render(form, () => c.GetType().GetProperty("SelectedIndex").SetValue(c, index));
+        }
+
+        /// <summary>
         /// Waits until no preview is being drawn.
         /// </summary>
         public static void Settle(StampForm form)
@@ -212,6 +226,12 @@ namespace StampApp.Tests
         {
             Enqueue(f => Owner(f) is FileDialog, f => {
                 Get<ComboBox>(Owner(f), "fileNameComboBox").Text = path;
+                // as a user takes a moment: Mono's dialog hangs when closed while it still makes
+                // the thumbnails of the folder's pictures
+                for (int i = 0; i < 50; i++) {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
                 Get<Button>(Owner(f), "openSaveButton").PerformClick();
             });
         }
