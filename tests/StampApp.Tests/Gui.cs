@@ -377,7 +377,7 @@ namespace StampApp.Tests
         }
 
         /// <summary>
-        /// A page of a PDF file as pixels, 1 pixel a point.
+        /// A page of a PDF file as pixels, 1 pixel a point, on white paper.
         /// </summary>
         public static Bitmap RenderPdf(string file, int page)
         {
@@ -388,8 +388,9 @@ namespace StampApp.Tests
                 Bitmap b = new Bitmap(w, h, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                 for (int y = 0; y < h; y++) {
                     for (int x = 0; x < w; x++) {
-                        int i = (y * w + x) * 4;
-                        b.SetPixel(x, y, System.Drawing.Color.FromArgb(bgra[i + 3], bgra[i + 2], bgra[i + 1], bgra[i]));
+                        int i = (y * w + x) * 4, a = bgra[i + 3];
+                        Func<int, int> paper = v => (v * a + 255 * (255 - a)) / 255;
+                        b.SetPixel(x, y, System.Drawing.Color.FromArgb(paper(bgra[i + 2]), paper(bgra[i + 1]), paper(bgra[i])));
                     }
                 }
                 return b;
