@@ -123,7 +123,7 @@ namespace PDFTools.PDFStructure
             // border: the last of border, rect and circle
             XmlElement border = stamp.ChildNodes.OfType<XmlElement>().LastOrDefault(e =>
                 new[] { "border", "rect", "rectangle", "circle" }.Contains(e.Name.ToLower()));
-            string kind = border == null ? "" : border.Name.ToLower();
+            string kind = border == null ? "" : border.Name.ToLower() == "rectangle" ? "rect" : border.Name.ToLower();
             RectangleF borderBox = block;
             float lineWidth = 0, sub = 0;
             float[] corner = { 32767, 32767 };
@@ -132,7 +132,7 @@ namespace PDFTools.PDFStructure
                 lineWidth = Floats(border, "line-width", 10)[0];
                 sub = Floats(border, Attr(border, "sub") != null ? "sub" : Attr(border, "date") != null ? "date" : "h", 0)[0];
                 borderBox = new RectangleF(blockW / 2 - d / 2, blockH / 2 - d / 2, d, d);
-            } else if (kind == "rect" || kind == "rectangle") {
+            } else if (kind == "rect") {
                 float[] size = Floats(border, "size", 10, 10);
                 lineWidth = Floats(border, "line-width", 2)[0];
                 borderBox = new RectangleF(blockW / 2 - size[0] / 2, blockH / 2 - size[1] / 2, size[0], size[1]);
@@ -180,11 +180,11 @@ namespace PDFTools.PDFStructure
                 bool front = ie != null && Bool(ie, "foreground", false);
                 if (img != null && !front) DrawImage(g, img, imgBox, imgInner, ie);
 
-                RectangleF r = ToBitmap(kind == "border" || kind == "" ? block : borderBox);
+                RectangleF r = ToBitmap(borderBox);
                 float lw = lineWidth * K;
                 r.Inflate(-lw / 2, -lw / 2);
-                using (GraphicsPath shape = RoundRect(r, kind == "border" || kind == "" ? corner[0] * K : r.Width,
-                                                         kind == "border" || kind == "" ? corner[1] * K : r.Height, kind != "rect" && kind != "rectangle"))
+                // the corners (large unless the ellipse border sets them) round all but the rectangle
+                using (GraphicsPath shape = RoundRect(r, corner[0] * K, corner[1] * K, kind != "rect"))
                 using (Brush shapeBrush = new SolidBrush(borderColor)) {
                     if (hakubun) {
                         // 白文印: the ellipse is filled and the texts are cut out of it

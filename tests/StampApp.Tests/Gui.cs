@@ -57,6 +57,15 @@ namespace StampApp.Tests
         }
 
         /// <summary>
+        /// Runs the program's Main with these arguments, as a start from the command line does.
+        /// </summary>
+        public static int Main(params string[] args)
+        {
+            MethodInfo main = typeof(StampForm).Assembly.GetType("StampApp.StampApp").GetMethod("Main", Any);
+            return (int)main.Invoke(null, new object[] { args });
+        }
+
+        /// <summary>
         /// Runs a menu or button handler of the form as a click would.
         /// </summary>
         public static void Click(object form, string handler)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using NumericBoxLib;
 using PdfSharp.Pdf;
@@ -124,12 +123,6 @@ namespace StampApp.Tests
             Assert.Equal(new[] { 40f, 50 }, back.stampPos);
         }
 
-        static int Main(params string[] args)
-        {
-            MethodInfo main = typeof(StampForm).Assembly.GetType("StampApp.StampApp").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
-            return (int)main.Invoke(null, new object[] { args });
-        }
-
         // height in pixels of the picture that stamped the page
         static int StampHeight(string pdf)
         {
@@ -147,7 +140,7 @@ namespace StampApp.Tests
         {
             string pdf = Gui.Pdf(dir, 1), xml = Gui.Settings(dir, 50, 60);
             string stamped = Path.Combine(dir, "in_Stamped.pdf");
-            Assert.Equal(Command.ERR_LICENSE, Main("-stamp", "-name", "山田", xml, pdf));
+            Assert.Equal(Command.ERR_LICENSE, Gui.Main("-stamp", "-name", "山田", xml, pdf));
             Assert.False(File.Exists(stamped));
 
             Assert.Equal(Command.OK, Command.Stamping(new Stamper(), new Argument(new[] { "-stamp", xml, pdf })));
@@ -164,7 +157,7 @@ namespace StampApp.Tests
             Argument missing = new Argument(new[] { "-stamp", xml, pdf });
             missing.pdfName = Path.Combine(dir, "none.pdf");
             Assert.Equal(Command.ERR_PDF, Command.Stamping(new Stamper(), missing));
-            Assert.Equal(Command.ERR_ARGUMENT, Main("-stamp", xml));
+            Assert.Equal(Command.ERR_ARGUMENT, Gui.Main("-stamp", xml));
         }
     }
 }

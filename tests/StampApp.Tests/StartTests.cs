@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -16,8 +15,7 @@ namespace StampApp.Tests
             Gui.Press<LicenseForm>(DialogResult.OK, f => f.licenseTxt.Text = "ABCD-1234");
             Gui.Press<LicenseForm>(DialogResult.Cancel, f => second = f.licenseTxt.Text);
             Gui.AnswerMessage();
-            MethodInfo main = typeof(StampForm).Assembly.GetType("StampApp.StampApp").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
-            Assert.Equal(0, main.Invoke(null, new object[] { new string[0] }));
+            Assert.Equal(0, Gui.Main());
             Assert.Equal("ABCD-1234", second);
             Assert.Equal(new[] { "ライセンスキーが不正です。\n起動できません。" }, Gui.Messages);
         }
