@@ -95,6 +95,8 @@ namespace StampApp {
         }
 
         private void StampForm_Shown(object sender, EventArgs e) {
+            // Load closed the window (licence refused): Mono still raises Shown.
+            if (stm == null) return;
             // The first point at which renders are allowed. Everything before this only filled
             // controls.
             loading = false;

@@ -109,10 +109,15 @@ namespace PDFTools.PDFStructure
             }
         }
 
+        /// <summary>
+        /// The canvas belongs to the document: closing it sets the origin and size back.
+        /// </summary>
         public void CloseDoc()
         {
             doc = null;
             pageCount = 0;
+            origin = CanvasOrigin.CO_LEFT_BOTTOM;
+            canvasWidth = canvasHeight = 0;
         }
 
         static PdfDocument Open(byte[] bytes, string password)

@@ -46,6 +46,21 @@ namespace StampApp.Tests
         }
 
         [Fact]
+        public void CanvasExportPutsTheStampTopLeftAndLeavesThePreviewWhereItStood()
+        {
+            using (StampForm form = Gui.Editor()) {
+                Rectangle before = Gui.Ink(Gui.Preview(form), Gui.StampRed);
+                Gui.Data(form).pageIsCanvas = true;
+                using (Bitmap page = Gui.RenderPdf(Export(form, "mm_File_staMp_Pdf", "canvas.pdf"), 1)) {
+                    Assert.InRange(Gui.Ink(page, Gui.StampRed).Top, 0, 20);
+                }
+                Gui.Data(form).pageIsCanvas = false;
+                Gui.Render(form, form.Renew_stamp);
+                Gui.Near(before, Gui.Ink(Gui.Preview(form), Gui.StampRed));
+            }
+        }
+
+        [Fact]
         public void SvgShowsTheStampAtPrintResolution()
         {
             using (StampForm form = Gui.Editor()) {

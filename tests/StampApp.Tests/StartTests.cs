@@ -8,14 +8,17 @@ namespace StampApp.Tests
     {
         readonly string dir = Gui.TempDir();
 
-        [Fact]
-        public void RefusedKeyAsksAgainAndCancelEndsTheStart()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void RefusedKeyAsksAgainAndCancelEndsTheStart(bool withPdf)
         {
+            string[] args = withPdf ? new[] { Gui.Pdf(dir, 1), Gui.Settings(dir) } : new string[0];
             string second = null;
             Gui.Press<LicenseForm>(DialogResult.OK, f => f.licenseTxt.Text = "ABCD-1234");
             Gui.Press<LicenseForm>(DialogResult.Cancel, f => second = f.licenseTxt.Text);
             Gui.AnswerMessage();
-            Assert.Equal(0, Gui.Main());
+            Assert.Equal(0, Gui.Main(args));
             Assert.Equal("ABCD-1234", second);
             Assert.Equal(new[] { "ライセンスキーが不正です。\n起動できません。" }, Gui.Messages);
         }
