@@ -316,7 +316,8 @@ namespace StampApp
         /// <summary>
         /// stmFile true: the editor's .stm file, holding only what XmlData reads. stmFile false: the stamp
         /// for the engine (painting, XML export, command line), which adds the layer settings as
-        /// attributes that XmlData skips. pageAttr, when given, replaces the page attribute.
+        /// attributes that XmlData skips. pageAttr, when given, replaces the page attribute; the editor's
+        /// one-page drawings pass 1.
         /// </summary>
         public string CreateXml(bool stmFile, string pageAttr = null)
         {
@@ -443,10 +444,10 @@ namespace StampApp
             }
         }
 
-        // 画像の色は共通色を指定できないので、共通色の値を書く
-        void ImageColor(XmlElement e, string name, Color c)
+        // 画像の色が共通色なら属性を書かない (XmlData も engine も属性がなければ共通色)
+        static void ImageColor(XmlElement e, string name, Color c)
         {
-            e.SetAttribute(name, AttrValue((c.kind == Color.ColorKind.COMMON ? misc.color : c).XmlColor(name)));
+            if (c.kind != Color.ColorKind.COMMON) e.SetAttribute(name, AttrValue(c.XmlColor(name)));
         }
 
         // XmlColor が返す ` attr="value" ` から value を取り出す

@@ -146,7 +146,7 @@ namespace StampApp {
 
             stm.ResetStamp();
             stm.OpenNewDoc(stmData.pageSize[0], stmData.pageSize[1], 0);
-            stm.PaintStampData(stmData.CreateXml(false));
+            stm.PaintStampData(stmData.CreateXml(false, 1));
             if (stampImg == null) {
                 stampImg = CreateImage(stm);
             }
@@ -170,7 +170,7 @@ namespace StampApp {
                 stm.ResetStamp();
                 stm.OpenNewDoc(stmData.pageSize[0], stmData.pageSize[1], 0);
                 stm.ClearStampBoundary();
-                stm.PaintStampData(stmData.CreateXml(false));
+                stm.PaintStampData(stmData.CreateXml(false, 1));
                 // The boundary of the painted stamp is written back into stmData. The export
                 // handlers and the stamping menu refuse to run while width or height is 0 or less.
                 stm.GetStampBoundary(ref stmData.x_pos, ref stmData.y_pos, ref stmData.width, ref stmData.height);
@@ -946,7 +946,7 @@ namespace StampApp {
                     stm.SetCanvasOrigin(CanvasOrigin.CO_LEFT_TOP);
                 }
 
-                string spXml = stmData.CreateXml(false);
+                string spXml = stmData.CreateXml(false, 1);
 
                 // Each export runs the full cycle on the shared engine: reset, open, paint, write,
                 // close.
@@ -1029,7 +1029,7 @@ namespace StampApp {
                 var last = stmData.layer.layer;
                 stmData.layer.layer = StampLayer.Layer.Foreground;
 
-                string spXml = stmData.CreateXml(false);
+                string spXml = stmData.CreateXml(false, 1);
 
                 stm.ResetStamp();
                 stm.OpenNewDoc(wth, hgt, 0);
@@ -1158,7 +1158,7 @@ namespace StampApp {
                     stm.SetCanvasSize(0, 0);
                 }
 
-                string spXml = stmData.CreateXml(false);
+                string spXml = stmData.CreateXml(false, 1);
 
                 stm.ResetStamp();
                 stm.OpenNewDoc(wth, hgt, 0);

@@ -49,10 +49,12 @@ namespace StampApp.Tests
         public void CanvasExportPutsTheStampTopLeftAndLeavesThePreviewWhereItStood()
         {
             using (StampForm form = Gui.Editor()) {
-                Rectangle before = Gui.Ink(Gui.Preview(form), Gui.StampRed);
+                Rectangle before = Gui.Ink(Gui.Preview(form), Gui.StampRed), top = before;
+                // the stamp's top on the canvas's top: 296 - 251 higher up
+                top.Offset(0, -(296 - (int)Gui.Data(form).height));
                 Gui.Data(form).pageIsCanvas = true;
                 using (Bitmap page = Gui.RenderPdf(Export(form, "mm_File_staMp_Pdf", "canvas.pdf"), 1)) {
-                    Assert.InRange(Gui.Ink(page, Gui.StampRed).Top, 0, 20);
+                    Gui.Near(top, Gui.Ink(page, Gui.StampRed));
                 }
                 Gui.Data(form).pageIsCanvas = false;
                 Gui.Render(form, form.Renew_stamp);

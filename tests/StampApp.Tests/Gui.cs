@@ -315,11 +315,11 @@ namespace StampApp.Tests
         }
 
         /// <summary>
-        /// A settings file whose stamp shows one vertical text, "承認" in 60 pt, at pos.
+        /// A settings file whose stamp shows one vertical text, "承認" in 60 pt, at pos, on page.
         /// </summary>
-        public static string Settings(string dir, float x = 0, float y = 0)
+        public static string Settings(string dir, float x = 0, float y = 0, string page = "")
         {
-            StampData s = new StampData();
+            StampData s = new StampData { page = page };
             s.stampPos = new[] { x, y };
             s.text[0].setValue(true, WriteMode.VERTICAL, "承認", null, "IPAGothic", 60, new[] { 1f, 1 }, 1, new[] { 10f, 10, 10, 10 });
             for (int i = 1; i < s.text.Length; i++) s.text[i].visible_flg = false;

@@ -72,7 +72,7 @@ namespace StampApp.Tests
             s.img.offset = new[] { -5f, 6 };
             s.img.expand = new[] { 1f, 2, 3, 4 };
             s.img.mono_flag = true;
-            s.img.mono_color = Rgb(200, 100, 0);
+            s.img.mono_color = kind == BorderKind.CIRCLE ? new Color() : Rgb(200, 100, 0);
             s.img.border_flag = true;
             s.img.border_color = Cmyk(0, 1, 1, 0);
             s.img.border_width = 2.5f;
@@ -154,7 +154,7 @@ namespace StampApp.Tests
             c.text[0].text = "別";
             c.text[1].color.rgb[0] = 99;
             c.border.cirWidth = c.border.color.gray = 0.9f;
-            c.img.mono_color.rgb[0] = 0;
+            c.img.border_color.cmyk[1] = 0;
             c.misc.color.cmyk[0] = 0;
             c.config.hakubun = true;
             c.layer.creator = "別人";

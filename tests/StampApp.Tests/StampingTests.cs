@@ -123,6 +123,23 @@ namespace StampApp.Tests
             Assert.Equal(new[] { 40f, 50 }, back.stampPos);
         }
 
+        [Fact]
+        public void StampXmlOfPageTwoDrawsInTheEditorAndStampsPageTwoOnly()
+        {
+            string pdf = Gui.Pdf(dir, 2), xml = Gui.Settings(dir, 50, 60, "2"), png = Path.Combine(dir, "seal.png");
+            using (StampForm form = Gui.Editor(xml)) {
+                Assert.True(Gui.Count(Gui.Preview(form), Gui.StampRed) > 500);
+                Assert.True(Gui.Data(form).width > 0);
+                Gui.AnswerFile(png);
+                Gui.Click(form, "mm_File_staMp_Img");
+                using (Bitmap b = new Bitmap(png)) Assert.True(Gui.Count(b, Gui.StampRed) > 500);
+            }
+            Assert.Equal(Command.OK, Command.Stamping(new Stamper(), new Argument(new[] { "-stamp", xml, pdf })));
+            string stamped = Path.Combine(dir, "in_Stamped.pdf");
+            using (Bitmap page = Gui.RenderPdf(stamped, 1)) Assert.Equal(0, Gui.Count(page, Gui.StampRed));
+            using (Bitmap page = Gui.RenderPdf(stamped, 2)) Assert.True(Gui.Count(page, Gui.StampRed) > 500);
+        }
+
         // height in pixels of the picture that stamped the page
         static int StampHeight(string pdf)
         {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace StampApp.Tests
 {
-    public class StartTests : GuiTest
+    public class StartTests : GuiTest, System.IDisposable
     {
         readonly string dir = Gui.TempDir();
 
@@ -34,6 +34,11 @@ namespace StampApp.Tests
             }
             Assert.Equal(stm, new StampAppSetting("sf").lastStampSetting);
             Assert.Equal(pdf, new StampAppSetting("pf").lastPdf);
+        }
+
+        // a start leaves its files behind for the next one
+        public void Dispose()
+        {
             new StampAppSetting().Save();
             new StampAppSetting("sf") { lastStampSetting = "" }.Save();
             new StampAppSetting("pf") { lastPdf = "" }.Save();
