@@ -5,12 +5,14 @@ using NumericBoxLib;
 
 namespace StampApp {
     /// <summary>
-    /// Picks a colour as RGB (0-255), CMYK or gray (0-1), the ranges of the main window's common
-    /// colour. Works on a copy: color holds the choice after OK, the colour passed in is not
-    /// changed. Switching the kind does not convert values; each kind keeps its own.
+    /// Picks the common colour (共通色), or a colour as RGB (0-255), CMYK or gray (0-1), the
+    /// ranges of the main window's common colour. Works on a copy: color holds the choice after
+    /// OK, the colour passed in is not changed. Switching the kind does not convert values; each
+    /// kind keeps its own.
     /// </summary>
     public class ColorSelect : Form {
         public Color color;
+        private Color given;    // 共通色 を選んでいる間、変更できない値として表示する
         private Label kindLbl;
         private ComboBox kindCmb;
         private Label[] valLbl;
@@ -23,44 +25,35 @@ namespace StampApp {
         {
             InitializeComponent();
             this.color = color.Clone();
-            // 表示順は RGB, CMYK, GRAY。共通色の種類は CMYK として扱う
-            switch (this.color.kind) {
-            case Color.ColorKind.RGB:
-                kindCmb.SelectedIndex = 0;
-                break;
-            case Color.ColorKind.GRAY:
-                kindCmb.SelectedIndex = 2;
-                break;
-            default:
-                kindCmb.SelectedIndex = 1;
-                break;
-            }
+            given = color.Clone();
+            // 表示順は Color.ColorKind の順 (共通色, RGB, CMYK, GRAY)
+            kindCmb.SelectedIndex = (int)this.color.kind;
         }
         //  種類 変更処理
         private void kind_Changed(object sender, EventArgs e)
         {
             string[] names;
             string[] values;
-            bool rgb = kindCmb.SelectedIndex == 0;
-            switch (kindCmb.SelectedIndex) {
-            case 0:
-                color.kind = Color.ColorKind.RGB;
+            color.kind = (Color.ColorKind)kindCmb.SelectedIndex;
+            Color shown = color.kind == Color.ColorKind.COMMON ? given : color;
+            bool rgb = shown.kind == Color.ColorKind.RGB;
+            switch (shown.kind) {
+            case Color.ColorKind.RGB:
                 names = new string[] { "Red", "Green", "Blue" };
-                values = new string[] { color.rgb[0].ToString(), color.rgb[1].ToString(), color.rgb[2].ToString() };
+                values = new string[] { shown.rgb[0].ToString(), shown.rgb[1].ToString(), shown.rgb[2].ToString() };
                 break;
-            case 1:
-                color.kind = Color.ColorKind.CMYK;
+            case Color.ColorKind.CMYK:
                 names = new string[] { "Cyan", "Magenta", "Yellow", "Black" };
-                values = new string[] { color.cmyk[0].ToString(), color.cmyk[1].ToString(), color.cmyk[2].ToString(), color.cmyk[3].ToString() };
+                values = new string[] { shown.cmyk[0].ToString(), shown.cmyk[1].ToString(), shown.cmyk[2].ToString(), shown.cmyk[3].ToString() };
                 break;
             default:
-                color.kind = Color.ColorKind.GRAY;
                 names = new string[] { "Gray" };
-                values = new string[] { color.gray.ToString() };
+                values = new string[] { shown.gray.ToString() };
                 break;
             }
             for (int i = 0; i < valNum.Length; i++) {
                 valLbl[i].Visible = valNum[i].Visible = i < names.Length;
+                valNum[i].Enabled = color.kind != Color.ColorKind.COMMON;
                 valLbl[i].Text = i < names.Length ? names[i] : "";
                 valNum[i].NumKind = rgb ? NumberKind.整数 : NumberKind.実数;
                 valNum[i].MaximumValue = rgb ? 255u : 1u;
@@ -108,7 +101,7 @@ namespace StampApp {
             // 
             this.kindCmb.DropDownStyle = ComboBoxStyle.DropDownList;
             this.kindCmb.FormattingEnabled = true;
-            this.kindCmb.Items.AddRange(new object[] { "RGB", "CMYK", "GRAY" });
+            this.kindCmb.Items.AddRange(new object[] { "共通色", "RGB", "CMYK", "GRAY" });
             this.kindCmb.Location = new Point(60, 12);
             this.kindCmb.Name = "kindCmb";
             this.kindCmb.Size = new Size(70, 20);

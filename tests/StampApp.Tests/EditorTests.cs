@@ -26,7 +26,7 @@ namespace StampApp.Tests
         static void ChooseRgb(string r, string g, string b)
         {
             Gui.Press<ColorSelect>(DialogResult.OK, f => {
-                Gui.Get<ComboBox>(f, "kindCmb").SelectedIndex = 0;
+                Gui.Get<ComboBox>(f, "kindCmb").SelectedIndex = 1;
                 NumericBox[] v = Gui.Get<NumericBox[]>(f, "valNum");
                 v[0].Text = r;
                 v[1].Text = g;
@@ -93,6 +93,21 @@ namespace StampApp.Tests
                 Assert.Equal(Color.ColorKind.RGB, t.color.kind);
                 Assert.Equal(new byte[] { 0, 0, 255 }, t.color.rgb);
                 Assert.True(Gui.Count(Gui.Preview(form), c => c.B > 200 && c.R < 60 && c.G < 60) > 500);
+
+                // back to the common colour: drawn in it, following it, saved as it
+                bool locked = false;
+                Gui.Press<ColorSelect>(DialogResult.OK, f => {
+                    Gui.Get<ComboBox>(f, "kindCmb").SelectedIndex = 0;
+                    locked = Gui.Get<NumericBox[]>(f, "valNum").All(n => !n.Enabled);
+                });
+                Gui.Render(form, () => Gui.Click(form, "textColorBtn_Clicked"));
+                Assert.True(locked);
+                Assert.Equal(Color.ColorKind.COMMON, t.color.kind);
+                Assert.StartsWith("[共通色] ", C<TextBox>(form, "textColorTxt").Text);
+                Assert.True(Gui.Count(Gui.Preview(form), Gui.StampRed) > 500);
+                Gui.Pick(form, "commonColorCmb", 2);
+                Assert.True(Gui.Count(Gui.Preview(form), c => c.R < 30 && c.G < 30 && c.B < 30) > 500);
+                Assert.Contains("default-color=\"true\"", Gui.Data(form).CreateXml().Split('\n').First(l => l.Contains("<text ")));
 
                 Gui.Render(form, () => C<CheckBox>(form, "textVisibleChk").Checked = false);
                 Assert.Equal(0, Gui.Count(Gui.Preview(form), c => c.R < 200));
@@ -363,12 +378,21 @@ namespace StampApp.Tests
                 Assert.Equal(new[] { 80f, 60 }, img.size);
                 Gui.Near(new Rectangle(150, 296 - 160, 80, 60), Gui.Ink(Gui.Preview(form), isBlue));
 
+                string shown = null;
                 Gui.Answer<ImageDlg>(d => {
                     Gui.Get<CheckBox>(d, "monochromeChk").Checked = true;
+                    ChooseRgb("0", "0", "255");
+                    Gui.Get<Button>(d, "colorBtn").PerformClick();
+                    Gui.Press<ColorSelect>(DialogResult.OK, f => Gui.Get<ComboBox>(f, "kindCmb").SelectedIndex = 0);
+                    Gui.Get<Button>(d, "colorBtn").PerformClick();
+                    shown = Gui.Get<TextBox>(d, "colorTxt").Text;
                     Gui.Get<Button>(d, "closeBtn").PerformClick();
                 }, d => !Gui.Get<bool>(d, "loading"));
                 Gui.Render(form, () => Gui.Click(form, "mm_Edit_Img"));
                 Assert.True(img.mono_flag);
+                Assert.StartsWith("[共通色] ", shown);
+                Assert.Equal(Color.ColorKind.COMMON, img.mono_color.kind);
+                Assert.DoesNotContain("monochrome=", Gui.Data(form).CreateXml());
                 Assert.Equal(0, Gui.Count(Gui.Preview(form), isBlue));
                 Assert.InRange(Gui.Count(Gui.Preview(form), Gui.StampRed, new Rectangle(150, 296 - 160, 80, 60)), 80 * 60 - 400, 80 * 60);
             }
