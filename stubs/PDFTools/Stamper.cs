@@ -39,9 +39,11 @@ namespace PDFTools.PDFStructure
         int canvasWidth, canvasHeight;
         RectangleF boundary = RectangleF.Empty;
         string userFontFolder;
-        PrivateFontCollection userFonts;
-        readonly Dictionary<string, PrivateFontCollection> fileFonts = new Dictionary<string, PrivateFontCollection>();
+        Dictionary<string, string> userFonts;
+        readonly Dictionary<string, FontFamily> fileFamilies = new Dictionary<string, FontFamily>();
+        readonly List<PrivateFontCollection> fileFonts = new List<PrivateFontCollection>();   // kept for their families
         Dictionary<string, string> fontFiles;
+        HashSet<string> installed;
         string[] fontsList = new string[0];
         // Buffers handed back by FreePictBufEx are kept for reuse, because a Bitmap built over a
         // buffer may still be painted after the buffer was handed back.
@@ -428,14 +430,10 @@ namespace PDFTools.PDFStructure
             fontFiles = null;
         }
 
-        PrivateFontCollection UserFonts()
+        // The families of the additional font folder, each with the file of its regular face
+        Dictionary<string, string> UserFonts()
         {
-            if (userFonts == null) {
-                userFonts = new PrivateFontCollection();
-                foreach (string file in FontFilesIn(userFontFolder, SearchOption.TopDirectoryOnly)) {
-                    try { userFonts.AddFontFile(file); } catch (Exception) { }
-                }
-            }
+            if (userFonts == null) userFonts = FamilyFiles(FontFilesIn(userFontFolder, SearchOption.TopDirectoryOnly));
             return userFonts;
         }
 
@@ -447,6 +445,87 @@ namespace PDFTools.PDFStructure
         }
 
         /// <summary>
+        /// Each family of the files with the file of its face nearest to regular (weight 400,
+        /// normal width, upright); among equal faces the first file.
+        /// </summary>
+        Dictionary<string, string> FamilyFiles(IEnumerable<string> files)
+        {
+            Dictionary<string, string> found = new Dictionary<string, string>();
+            Dictionary<string, int> distance = new Dictionary<string, int>();
+            foreach (string file in files) {
+                FontFamily f = FileFamily(file);
+                if (f == null) continue;
+                int d = FaceDistance(file);
+                int best;
+                if (distance.TryGetValue(f.Name, out best) && best <= d) continue;
+                found[f.Name] = file;
+                distance[f.Name] = d;
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// How far the file's (first) face is from regular, read from its OS/2 table: the weight's
+        /// distance from 400, 100 a step of width from normal (5), 1000 for italic.
+        /// </summary>
+        static int FaceDistance(string file)
+        {
+            try {
+                using (BinaryReader r = new BinaryReader(File.OpenRead(file))) {
+                    Func<int, int> u16 = at => { r.BaseStream.Position = at; return r.ReadByte() << 8 | r.ReadByte(); };
+                    Func<int, int> u32 = at => u16(at) << 16 | u16(at + 2);
+                    int font = u32(0) == 0x74746366 ? u32(12) : 0;      // 'ttcf': the first font
+                    for (int i = 0, n = u16(font + 4); i < n; i++) {
+                        int record = font + 12 + 16 * i;
+                        if (u32(record) != 0x4F532F32) continue;        // 'OS/2'
+                        int os2 = u32(record + 8);
+                        return Math.Abs(u16(os2 + 4) - 400) + 100 * Math.Abs(u16(os2 + 6) - 5) + 1000 * (u16(os2 + 62) & 1);
+                    }
+                }
+            } catch (Exception) {
+            }
+            return int.MaxValue - 1;
+        }
+
+        [DllImport("libfontconfig.so.1")]
+        static extern int FcConfigAppFontAddFile(IntPtr config, string file);
+
+        /// <summary>
+        /// The family of a font file, null when it is none. Mono's libgdiplus draws nothing with a
+        /// family of a PrivateFontCollection, so there the file is handed to fontconfig and its
+        /// family is taken by name, as an installed one.
+        /// </summary>
+        FontFamily FileFamily(string file)
+        {
+            FontFamily f;
+            if (fileFamilies.TryGetValue(file, out f)) return f;
+            try {
+                PrivateFontCollection pfc = new PrivateFontCollection();
+                pfc.AddFontFile(file);
+                fileFonts.Add(pfc);
+                f = pfc.Families.FirstOrDefault();
+                if (f != null && Type.GetType("Mono.Runtime") != null && FcConfigAppFontAddFile(IntPtr.Zero, file) != 0) {
+                    f = new FontFamily(f.Name);
+                }
+            } catch (Exception) {
+            }
+            fileFamilies[file] = f;
+            return f;
+        }
+
+        // names of the installed families; a FontFamily is not made for an unknown name, since
+        // libgdiplus keeps the name's stand-in family even once a file of that family is added
+        bool Installed(string name)
+        {
+            if (installed == null) {
+                using (InstalledFontCollection fonts = new InstalledFontCollection()) {
+                    installed = new HashSet<string>(fonts.Families.Select(f => f.Name));
+                }
+            }
+            return name != null && installed.Contains(name);
+        }
+
+        /// <summary>
         /// Builds the list of the font families of the system and of the additional font folder.
         /// </summary>
         public int CreateFontsList()
@@ -455,7 +534,7 @@ namespace PDFTools.PDFStructure
             using (InstalledFontCollection installed = new InstalledFontCollection()) {
                 foreach (FontFamily f in installed.Families) names.Add(f.Name);
             }
-            foreach (FontFamily f in UserFonts().Families) names.Add(f.Name);
+            names.UnionWith(UserFonts().Keys);
             fontsList = names.ToArray();
             return fontsList.Length;
         }
@@ -467,13 +546,12 @@ namespace PDFTools.PDFStructure
         }
 
         /// <summary>
-        /// The font file of a family, searched in the additional font folder and then in the
-        /// system's font folders; "" where none is known.
+        /// The file of a family's regular face, searched in the additional font folder and then in
+        /// the system's font folders; "" where none is known.
         /// </summary>
         public string GetFontFile(string fontName)
         {
             if (fontFiles == null) {
-                fontFiles = new Dictionary<string, string>();
                 string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
                 var files = FontFilesIn(userFontFolder, SearchOption.TopDirectoryOnly);
                 foreach (string dir in new[] { Environment.GetFolderPath(Environment.SpecialFolder.Fonts),
@@ -481,48 +559,25 @@ namespace PDFTools.PDFStructure
                                                Path.Combine(home, ".fonts"), Path.Combine(home, ".local/share/fonts") }) {
                     files = files.Concat(FontFilesIn(dir, SearchOption.AllDirectories));
                 }
-                foreach (string file in files) {
-                    try {
-                        using (PrivateFontCollection pfc = new PrivateFontCollection()) {
-                            pfc.AddFontFile(file);
-                            foreach (FontFamily f in pfc.Families) {
-                                if (!fontFiles.ContainsKey(f.Name)) fontFiles[f.Name] = file;
-                            }
-                        }
-                    } catch (Exception) { }
-                }
+                fontFiles = FamilyFiles(files);
             }
             string path;
             return fontName != null && fontFiles.TryGetValue(fontName, out path) ? path : "";
         }
 
         /// <summary>
-        /// The family to draw with: the font file's when it is given, else the named one from the
-        /// additional folder or the system, else a default one.
+        /// The family to draw with: the named one when the additional folder or the system has
+        /// it, else the font file's, else a default one.
         /// </summary>
         FontFamily Family(string name, string file)
         {
-            try {
-                if (!string.IsNullOrEmpty(file) && File.Exists(file)) {
-                    PrivateFontCollection pfc;
-                    if (!fileFonts.TryGetValue(file, out pfc)) {
-                        pfc = new PrivateFontCollection();
-                        pfc.AddFontFile(file);
-                        fileFonts[file] = pfc;
-                    }
-                    if (pfc.Families.Length > 0) return pfc.Families[0];
-                }
-                foreach (FontFamily f in UserFonts().Families) {
-                    if (f.Name == name) return f;
-                }
-            } catch (Exception) {
-            }
-            foreach (string n in new[] { name, "IPAGothic", "IPAexGothic", "Noto Sans CJK JP" }) {
-                try {
-                    FontFamily f = new FontFamily(n);
-                    if (f.Name == n) return f;
-                } catch (Exception) {
-                }
+            string path;
+            if (name != null && UserFonts().TryGetValue(name, out path)) file = path;
+            else if (Installed(name)) return new FontFamily(name);
+            FontFamily f = !string.IsNullOrEmpty(file) && File.Exists(file) ? FileFamily(file) : null;
+            if (f != null) return f;
+            foreach (string n in new[] { "IPAGothic", "IPAexGothic", "Noto Sans CJK JP" }) {
+                if (Installed(n)) return new FontFamily(n);
             }
             return FontFamily.GenericSansSerif;
         }

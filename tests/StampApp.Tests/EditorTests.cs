@@ -297,7 +297,15 @@ namespace StampApp.Tests
                 Gui.Click(form, "mm_Set_Font_Clicked");
                 Gui.Settle(form);
                 Assert.Equal(folder, C<StampAppSetting>(form, "SAS").userFontFolder);
-                Assert.Contains("StampTest A", C<ComboBox>(form, "fontListCmb").Items.Cast<string>());
+                ComboBox fonts = C<ComboBox>(form, "fontListCmb");
+                Assert.Contains("StampTest A", fonts.Items.Cast<string>());
+                // drawn with the folder font's glyphs, as with the installed font it copies
+                Gui.Type(form, "textTxt", "Abc");
+                Gui.Pick(form, "fontListCmb", fonts.FindStringExact("DejaVu Sans"));
+                Rectangle installed = Ink(form);
+                Gui.Pick(form, "fontListCmb", fonts.FindStringExact("StampTest A"));
+                Assert.Equal("StampTest A", Gui.Data(form).text[0].font_name);
+                Assert.Equal(installed, Ink(form));
             }
         }
 

@@ -98,20 +98,32 @@ namespace StampApp.Tests
         {
             using (StampForm form = Gui.Editor()) {
                 ComboBox fonts = Gui.Get<ComboBox>(form, "fontListCmb");
-                Gui.Pick(form, "fontListCmb", fonts.FindStringExact("IPAGothic"));
+                Gui.Type(form, "textTxt", "Abc");
+                Gui.Pick(form, "fontListCmb", fonts.FindStringExact("DejaVu Sans"));
+                Rectangle drawn = Gui.Ink(Gui.Preview(form), Gui.StampRed);
                 XmlDocument xml = new XmlDocument();
                 string file = Export(form, "mm_File_staMp_Xml", "paths.xml");
                 xml.Load(file);
                 XmlElement text = (XmlElement)xml.SelectSingleNode("/pdfstamp/stamp/text");
-                Assert.EndsWith(".ttf", text.GetAttribute("font-file"));
-                Assert.True(File.Exists(text.GetAttribute("font-file")));
+                Assert.Equal("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf", text.GetAttribute("font-file"));
                 Assert.Equal("defaultLayer", xml.SelectSingleNode("/pdfstamp/stamp/@layer").Value);
                 Assert.Equal(1, new XmlData(file).StampCount);
+                // the font file stays on the text: the preview and stamping with the file still
+                // draw the text, and another font picked afterwards is the one drawn
+                Gui.Render(form, form.Renew_stamp);
+                Assert.Equal(drawn, Gui.Ink(Gui.Preview(form), Gui.StampRed));
+                string pdf = Gui.Pdf(dir, 1);
+                Assert.Equal(Command.OK, Command.Stamping(new PDFTools.PDFStructure.Stamper(), new Argument(new[] { "-stamp", file, pdf })));
+                using (Bitmap page = Gui.RenderPdf(Path.Combine(dir, "in_Stamped.pdf"), 1)) {
+                    Assert.Equal(drawn.Width, Gui.Ink(page, Gui.StampRed).Width);
+                }
+                Gui.Pick(form, "fontListCmb", fonts.FindStringExact("DejaVu Serif"));
+                Assert.NotEqual(drawn, Gui.Ink(Gui.Preview(form), Gui.StampRed));
 
                 Gui.Get<StampAppSetting>(form, "SAS").useFontNameOnly = true;
                 xml.Load(Export(form, "mm_File_staMp_Xml", "names.xml"));
                 text = (XmlElement)xml.SelectSingleNode("/pdfstamp/stamp/text");
-                Assert.Equal("IPAGothic", text.GetAttribute("font-name"));
+                Assert.Equal("DejaVu Serif", text.GetAttribute("font-name"));
                 Assert.Null(xml.SelectSingleNode("//@font-file"));
             }
         }
