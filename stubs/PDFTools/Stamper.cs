@@ -40,8 +40,8 @@ namespace PDFTools.PDFStructure
         RectangleF boundary = RectangleF.Empty;
         string userFontFolder;
         Dictionary<string, string> userFonts;
-        readonly Dictionary<string, FontFamily> fileFamilies = new Dictionary<string, FontFamily>();
-        readonly List<PrivateFontCollection> fileFonts = new List<PrivateFontCollection>();   // kept for their families
+        readonly Dictionary<string, PrivateFontCollection> fileFonts = new Dictionary<string, PrivateFontCollection>();
+        readonly HashSet<string> addedFiles = new HashSet<string>();     // handed to fontconfig
         Dictionary<string, string> fontFiles;
         HashSet<string> installed;
         string[] fontsList = new string[0];
@@ -487,30 +487,44 @@ namespace PDFTools.PDFStructure
             return int.MaxValue - 1;
         }
 
-        [DllImport("libfontconfig.so.1")]
-        static extern int FcConfigAppFontAddFile(IntPtr config, string file);
-
         /// <summary>
-        /// The family of a font file, null when it is none. Mono's libgdiplus draws nothing with a
-        /// family of a PrivateFontCollection, so there the file is handed to fontconfig and its
-        /// family is taken by name, as an installed one.
+        /// The family of a font file as a PrivateFontCollection reads it, null when it is none.
         /// </summary>
         FontFamily FileFamily(string file)
         {
-            FontFamily f;
-            if (fileFamilies.TryGetValue(file, out f)) return f;
-            try {
-                PrivateFontCollection pfc = new PrivateFontCollection();
-                pfc.AddFontFile(file);
-                fileFonts.Add(pfc);
-                f = pfc.Families.FirstOrDefault();
-                if (f != null && Type.GetType("Mono.Runtime") != null && FcConfigAppFontAddFile(IntPtr.Zero, file) != 0) {
-                    f = new FontFamily(f.Name);
-                }
-            } catch (Exception) {
+            PrivateFontCollection pfc;
+            if (!fileFonts.TryGetValue(file, out pfc)) {
+                pfc = new PrivateFontCollection();
+                try { pfc.AddFontFile(file); } catch (Exception) { }
+                fileFonts[file] = pfc;
             }
-            fileFamilies[file] = f;
-            return f;
+            return pfc.Families.FirstOrDefault();
+        }
+
+        [DllImport("libfontconfig.so.1")]
+        static extern int FcConfigAppFontAddFile(IntPtr config, string file);
+
+        [DllImport("libpangoft2-1.0.so.0")]
+        static extern void pango_fc_font_map_config_changed(IntPtr fontMap);
+
+        /// <summary>
+        /// The family to draw a font file's texts with. Mono's libgdiplus draws a family of a
+        /// PrivateFontCollection as specks, so there the file is handed to fontconfig, the font
+        /// map of the installed fonts (the third member of libgdiplus's collection) is told so,
+        /// and the family is taken by name as an installed one.
+        /// </summary>
+        FontFamily DrawingFamily(string file)
+        {
+            FontFamily f = FileFamily(file);
+            if (f == null || Type.GetType("Mono.Runtime") == null) return f;
+            if (addedFiles.Add(file) && FcConfigAppFontAddFile(IntPtr.Zero, file) != 0) {
+                using (InstalledFontCollection fonts = new InstalledFontCollection()) {
+                    IntPtr native = (IntPtr)typeof(FontCollection).GetField("_nativeFontCollection",
+                        System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fonts);
+                    pango_fc_font_map_config_changed(Marshal.ReadIntPtr(native, 2 * IntPtr.Size));
+                }
+            }
+            return new FontFamily(f.Name);
         }
 
         // names of the installed families; a FontFamily is not made for an unknown name, since
@@ -574,7 +588,7 @@ namespace PDFTools.PDFStructure
             string path;
             if (name != null && UserFonts().TryGetValue(name, out path)) file = path;
             else if (Installed(name)) return new FontFamily(name);
-            FontFamily f = !string.IsNullOrEmpty(file) && File.Exists(file) ? FileFamily(file) : null;
+            FontFamily f = !string.IsNullOrEmpty(file) && File.Exists(file) ? DrawingFamily(file) : null;
             if (f != null) return f;
             foreach (string n in new[] { "IPAGothic", "IPAexGothic", "Noto Sans CJK JP" }) {
                 if (Installed(n)) return new FontFamily(n);

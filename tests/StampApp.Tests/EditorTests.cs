@@ -271,14 +271,14 @@ namespace StampApp.Tests
             }
         }
 
-        // DejaVu Sans under another family name, in a folder of its own
+        // DejaVu Serif under another family name, in a folder of its own
         string FontFolder()
         {
             string folder = Path.Combine(dir, "fonts");
             Directory.CreateDirectory(folder);
-            byte[] font = File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf");
+            byte[] font = File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSerif.ttf");
             foreach (System.Text.Encoding e in new[] { System.Text.Encoding.ASCII, System.Text.Encoding.BigEndianUnicode }) {
-                byte[] from = e.GetBytes("DejaVu Sans"), to = e.GetBytes("StampTest A");
+                byte[] from = e.GetBytes("DejaVu Serif"), to = e.GetBytes("StampTest AB");
                 for (int i = 0; i + from.Length <= font.Length; i++) {
                     if (from.Where((b, j) => font[i + j] == b).Count() == from.Length) Array.Copy(to, 0, font, i, to.Length);
                 }
@@ -298,13 +298,13 @@ namespace StampApp.Tests
                 Gui.Settle(form);
                 Assert.Equal(folder, C<StampAppSetting>(form, "SAS").userFontFolder);
                 ComboBox fonts = C<ComboBox>(form, "fontListCmb");
-                Assert.Contains("StampTest A", fonts.Items.Cast<string>());
+                Assert.Contains("StampTest AB", fonts.Items.Cast<string>());
                 // drawn with the folder font's glyphs, as with the installed font it copies
                 Gui.Type(form, "textTxt", "Abc");
-                Gui.Pick(form, "fontListCmb", fonts.FindStringExact("DejaVu Sans"));
+                Gui.Pick(form, "fontListCmb", fonts.FindStringExact("DejaVu Serif"));
                 Rectangle installed = Ink(form);
-                Gui.Pick(form, "fontListCmb", fonts.FindStringExact("StampTest A"));
-                Assert.Equal("StampTest A", Gui.Data(form).text[0].font_name);
+                Gui.Pick(form, "fontListCmb", fonts.FindStringExact("StampTest AB"));
+                Assert.Equal("StampTest AB", Gui.Data(form).text[0].font_name);
                 Assert.Equal(installed, Ink(form));
             }
         }
