@@ -12,7 +12,7 @@ namespace StampApp {
     /// </summary>
     public class ColorSelect : Form {
         public Color color;
-        private Color given;    // 共通色 を選んでいる間、変更できない値として表示する
+        private readonly Color given;    // 共通色 を選んでいる間、変更できない値として表示する
         private Label kindLbl;
         private ComboBox kindCmb;
         private Label[] valLbl;

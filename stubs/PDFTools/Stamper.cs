@@ -529,14 +529,14 @@ namespace PDFTools.PDFStructure
 
         // names of the installed families; a FontFamily is not made for an unknown name, since
         // libgdiplus keeps the name's stand-in family even once a file of that family is added
-        bool Installed(string name)
+        HashSet<string> Installed()
         {
             if (installed == null) {
                 using (InstalledFontCollection fonts = new InstalledFontCollection()) {
                     installed = new HashSet<string>(fonts.Families.Select(f => f.Name));
                 }
             }
-            return name != null && installed.Contains(name);
+            return installed;
         }
 
         /// <summary>
@@ -544,10 +544,7 @@ namespace PDFTools.PDFStructure
         /// </summary>
         public int CreateFontsList()
         {
-            SortedSet<string> names = new SortedSet<string>();
-            using (InstalledFontCollection installed = new InstalledFontCollection()) {
-                foreach (FontFamily f in installed.Families) names.Add(f.Name);
-            }
+            SortedSet<string> names = new SortedSet<string>(Installed());
             names.UnionWith(UserFonts().Keys);
             fontsList = names.ToArray();
             return fontsList.Length;
@@ -587,11 +584,11 @@ namespace PDFTools.PDFStructure
         {
             string path;
             if (name != null && UserFonts().TryGetValue(name, out path)) file = path;
-            else if (Installed(name)) return new FontFamily(name);
+            else if (name != null && Installed().Contains(name)) return new FontFamily(name);
             FontFamily f = !string.IsNullOrEmpty(file) && File.Exists(file) ? DrawingFamily(file) : null;
             if (f != null) return f;
             foreach (string n in new[] { "IPAGothic", "IPAexGothic", "Noto Sans CJK JP" }) {
-                if (Installed(n)) return new FontFamily(n);
+                if (Installed().Contains(n)) return new FontFamily(n);
             }
             return FontFamily.GenericSansSerif;
         }
