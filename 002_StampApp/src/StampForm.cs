@@ -750,14 +750,18 @@ namespace StampApp {
 
         //-File-File-//
         private void mm_File_New_Clicked(object sender, EventArgs e) {
-            // Replaces stmData outright. loading is not set, so refilling the controls renders the
-            // preview.
+            // Replaces stmData outright. Refilling the controls may change none of them, such as
+            // after only an image was added, so one Renew_stamp follows, as in File > Open.
             stmData = DefaultStampData();
 
             stmData.misc.curr_stm_file = "新規.stm";
             if (stmData.misc.curr_stm_dir == "") stmData.misc.curr_stm_dir = Directory.GetCurrentDirectory();
 
+            loading = true;
             show_all_value();
+            loading = false;
+
+            Renew_stamp();
         }
 
         /// <summary>

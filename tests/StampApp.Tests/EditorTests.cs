@@ -367,6 +367,7 @@ namespace StampApp.Tests
             }
             Func<System.Drawing.Color, bool> isBlue = c => c.B > 200 && c.R < 60 && c.G < 60;
             using (StampForm form = Gui.Editor()) {
+                int stampInk = Gui.Count(Gui.Preview(form), Gui.StampRed);
                 StampImage img = Gui.Data(form).img;
                 Gui.Answer<ImageDlg>(d => {
                     Gui.Toggle(Gui.Get<CheckBox>(d, "visibleChk"));
@@ -403,6 +404,11 @@ namespace StampApp.Tests
                 Assert.DoesNotContain("monochrome=", Gui.Data(form).CreateXml());
                 Assert.Equal(0, Gui.Count(Gui.Preview(form), isBlue));
                 Assert.InRange(Gui.Count(Gui.Preview(form), Gui.StampRed, new Rectangle(150, 296 - 160, 80, 60)), 80 * 60 - 400, 80 * 60);
+
+                // New renders the default stamp, though no control of the window changes
+                Gui.Render(form, () => Gui.Click(form, "mm_File_New_Clicked"));
+                Assert.Equal("", Gui.Data(form).img.file);
+                Assert.Equal(stampInk, Gui.Count(Gui.Preview(form), Gui.StampRed));
             }
         }
     }
