@@ -172,6 +172,7 @@ namespace NumericBoxLib
         {
             if (e.KeyChar == '\b')
             {
+                base.OnKeyPress(e);
                 return;
             }
             else if (e.KeyChar >= '0' && e.KeyChar <= '9' ||
@@ -180,10 +181,12 @@ namespace NumericBoxLib
                 (e.KeyChar == '.' && NumKind == NumberKind.実数 && !isReal))
             {
                 e.Handled = false;
+                base.OnKeyPress(e);
                 return;
             }
             SystemSounds.Beep.Play();
             e.Handled = true;
+            base.OnKeyPress(e);
         }
         /// <summary>
         /// 変更後1度だけ呼ばれる処理

@@ -122,7 +122,7 @@ namespace StampApp {
             if ((openFileDialog1.ShowDialog() == DialogResult.OK)
                 && File.Exists(openFileDialog1.FileName)) {
                 // 画像ファイル記録
-                imgPathTxt.Text = img.file = openFileDialog1.FileName;
+                imgPathTxt.Text = img.file = lastImg = openFileDialog1.FileName;
                 // Reached only on OK with a file that exists, so a typed name of a missing file
                 // leaves the image unchanged.
                 stmFrm.Renew_stamp();
@@ -367,8 +367,11 @@ namespace StampApp {
             layerCmb.SelectedIndex = img.foreground ? 0 : 1;
             imgPathTxt.Text = img.file;
             scaleCmb.SelectedIndex = img.scale_flag;
-            scaleXNum.Text = img.scale[0].ToString();
-            scaleYNum.Text = img.scale[1].ToString();
+            // As in scaleCmb_Changed: sizes for サイズ, scale factors for 倍率, nothing for 原寸.
+            float[] shown = img.scale_flag == 1 ? img.size : img.scale;
+            scaleXNum.Enabled = scaleYNum.Enabled = scalexLbl.Enabled = scaleyLbl.Enabled = img.scale_flag != 0;
+            scaleXNum.Text = img.scale_flag == 0 ? "" : shown[0].ToString();
+            scaleYNum.Text = img.scale_flag == 0 ? "" : shown[1].ToString();
             offsetXNum.Text = img.offset[0].ToString();
             offsetYNum.Text = img.offset[1].ToString();
             padLNum.Text = img.expand[0].ToString();

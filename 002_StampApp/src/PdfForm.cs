@@ -514,6 +514,7 @@ public class PdfForm : Form {
       this.modDate.Name = "modDate";
       this.modDate.Size = new Size(153, 19);
       this.modDate.TabIndex = 15;
+      this.modDate.ValueChanged += new EventHandler(this.modDate_Changed);
       // 
       // modCmb
       // 
@@ -756,6 +757,7 @@ public class PdfForm : Form {
         PF.lastPdf = pdfPath;
       }
 // 当該ページをイメージに変換
+      pdfBmp?.Dispose(stm);
       pdfPict.Image = (pdfImg = (pdfBmp = StampForm.CreateImage(selectedPageNumber, stm)).img);
 //押印シミュレータ
       stm.CloseDoc();
@@ -768,6 +770,8 @@ public class PdfForm : Form {
       foregroundPict.BackColor = System.Drawing.Color.Transparent;
       var placeHolderW = foregroundPict.Width;
       var placeHolderH = foregroundPict.Height;
+      fore?.Dispose();
+      foregroundPict.Image?.Dispose();
       foregroundPict.Image = new Bitmap(placeHolderW, placeHolderH);
       fore = Graphics.FromImage(foregroundPict.Image);
       scale_stamp(placeHolderW, placeHolderH, stampX, stampY);
@@ -795,6 +799,7 @@ public class PdfForm : Form {
       {
         stampX = (int)(stampW * ratio[0] + 0.5f);
         stampY = (int)(stampH * ratio[0] + 0.5f);
+        stampScaled?.Dispose();
         stampScaled = StampForm.ResizeImage(stampImage, stampX, stampY);
         // A negative x_pos or y_pos shifts the drawn preview by that distance scaled to the view,
         // rounded away from zero.
@@ -830,6 +835,7 @@ public class PdfForm : Form {
       else if (stmData.x_pos >= 0.0f && stmData.y_pos < 0.0f) {
         if (w < stmData.pageSize[0]) { w = stmData.pageSize[0]; }
         h = (int)(stmData.height - stmData.y_pos + 0.5f);
+        if (h < stmData.pageSize[1]) { h = stmData.pageSize[1]; }
         stmData.stampPos[1] = -stmData.y_pos;
       }
       else {
@@ -856,6 +862,8 @@ public class PdfForm : Form {
       stampY = stampImage.Height;
       pdfPictSize = pdfPict.Size;
       init(stampX, stampY, originalPdf, true);
+      // A PDF that did not open closes the form at Shown, so the view is not set up.
+      if (mustClose) return;
       initView();
     }
     private void mm_File_Exit_Clicked(object sender, EventArgs e) {
@@ -869,12 +877,18 @@ public class PdfForm : Form {
         ofd.Title = "押印するPDFを開く";
         ofd.RestoreDirectory = true;
         if (ofd.ShowDialog() == DialogResult.OK) {
+          // A file that does not open leaves the open PDF, its page and its placed stamp as they
+          // were; the form is already shown, so it stays open.
+          init(stampImage.Width, stampImage.Height, ofd.FileName, true);
+          if (mustClose) {
+            mustClose = false;
+            return;
+          }
           // stampedPdf is cleared so later page moves and saves read the newly opened file, not a
           // stamped copy of the previous one.
           PF.lastPdf = originalPdf = ofd.FileName;
           stampedPdf = "";
           mm_F_Save.Enabled = mm_F_xMl.Enabled = done = false;
-          init(stampImage.Width, stampImage.Height, ofd.FileName, true);
         }
       }
     }
@@ -905,14 +919,24 @@ public class PdfForm : Form {
           stm.OpenDoc(stampedPdf != "" ? stampedPdf : originalPdf, "");
           var page = new StampPage(selectedPageNumber, pageSecCmb.SelectedIndex);
           stm.PaintStampData(stmData.CreateXml(false, page));
+          var lastStampedPdf = stampedPdf;
           stampedPdf = sfd.FileName;
           // When writing to the chosen name fails, the document is written beside it under a "_$"
           // prefix. It is closed, the target is deleted, and the temporary file is moved onto the
-          // chosen name. The move needs the document closed first.
+          // chosen name. The move needs the document closed first. When that write fails too, the
+          // target is left as it was and the stamp stays placed.
           if (stm.SavePDF(stampedPdf) != 0) {
             stampedPdf = Path.GetDirectoryName(sfd.FileName) + @"\_$" + Path.GetFileName(sfd.FileName);
-            stm.SavePDF(stampedPdf);
+            var failed = stm.SavePDF(stampedPdf) != 0;
             stm.CloseDoc();
+            if (failed) {
+              stampedPdf = lastStampedPdf;
+              stmData.stampPos[0] = origX;
+              stmData.stampPos[1] = origY;
+              stmData.layer = cpLayer;
+              MessageBox.Show("保存失敗");
+              return;
+            }
             File.Delete(sfd.FileName);
             File.Move(stampedPdf, sfd.FileName);
             stampedPdf = sfd.FileName;
@@ -1130,8 +1154,8 @@ public class PdfForm : Form {
           break;
         case 2:
           modDate.Enabled = false;
-          // Index 2 copies the creation date. creationDate_Changed keeps the picker in step
-          // afterwards.
+          // Index 2 copies the creation date. creationDate_Changed keeps the picker and the
+          // stored date in step afterwards.
           currLayer.mod = (modDate.Value = creationDate.Value).ToString(DateFormat);
           break;
         default:
@@ -1158,8 +1182,16 @@ public class PdfForm : Form {
       page_move();
     }
     private void creationDate_Changed(object sender, EventArgs e) {
+      if (creationCmb.SelectedIndex == 1) {
+        currLayer.creation = creationDate.Value.ToString(DateFormat);
+      }
       if (modCmb.SelectedIndex == 2) {
-        modDate.Value = creationDate.Value;
+        currLayer.mod = (modDate.Value = creationDate.Value).ToString(DateFormat);
+      }
+    }
+    private void modDate_Changed(object sender, EventArgs e) {
+      if (modCmb.SelectedIndex == 1) {
+        currLayer.mod = modDate.Value.ToString(DateFormat);
       }
     }
     private void pdfPnl_Resized(object sender, EventArgs e) {
@@ -1171,7 +1203,10 @@ public class PdfForm : Form {
         clean_stamp();
         // The overlay bitmap and its Graphics are rebuilt at the new size. The stamp is rescaled
         // so the preview matches the zoomed page.
-        foregroundPict.Image = new Bitmap(foregroundPict.Image, pdfPict.Size);
+        var overlay = foregroundPict.Image;
+        foregroundPict.Image = new Bitmap(overlay, pdfPict.Size);
+        overlay.Dispose();
+        fore.Dispose();
         fore = Graphics.FromImage(foregroundPict.Image);
         scale_stamp(pdfPict.Width, pdfPict.Height, stampImage.Width, stampImage.Height);
       }

@@ -125,13 +125,19 @@ namespace StampApp {
                     taskFlag.waiting = true;
                     return;
                 }
+                // Set here, not only when the task starts, so a change right after this one waits.
+                taskFlag.running = true;
             }
 
             // The callback runs on the UI thread through BeginInvoke, because PictureBox must not
             // be touched from the task thread. It is not waited for under the lock, which the UI
             // thread may be waiting on in this method.
+            // The box shows a copy, so the next render may release the engine's picture and its
+            // buffer; the copy it replaces is released here.
             var t = CreateNewImage(this, () => {
-                stampPict.Image = stampImg.img;
+                var shown = stampPict.Image;
+                lock (stampImg) stampPict.Image = new Bitmap(stampImg.img);
+                shown?.Dispose();
             });
 
             t.Start();
@@ -154,12 +160,13 @@ namespace StampApp {
                 UpdateImage(stm, stampImg);
             }
             stm.CloseDoc();
-            stampPict.Image = stampImg.img;
+            stampPict.Image = new Bitmap(stampImg.img);
         }
 
         /// <summary>
         /// Returns a cold task; the caller must Start it. The body uses stm, stmData and stampImg
-        /// off the UI thread, and only the two flags are guarded by the lock.
+        /// off the UI thread, and only the two flags are guarded by the lock. stampImg is locked
+        /// while it is updated, since the callback copies it.
         /// </summary>
         private System.Threading.Tasks.Task CreateNewImage(Control control, Action callback) {
             return new System.Threading.Tasks.Task(() => {
@@ -176,9 +183,9 @@ namespace StampApp {
                 stm.GetStampBoundary(ref stmData.x_pos, ref stmData.y_pos, ref stmData.width, ref stmData.height);
 
                 // The first render allocates the image. Later renders reuse it through
-                // UpdateImage, which frees the previous native buffer first.
+                // UpdateImage, which releases the previous picture and native buffer first.
                 if (stampImg == null) stampImg = CreateImage(stm);
-                else UpdateImage(stm, stampImg);
+                else lock (stampImg) UpdateImage(stm, stampImg);
                 stm.CloseDoc();
 
                 lock (taskFlag) {
@@ -272,10 +279,15 @@ namespace StampApp {
                     buff = buff.Substring(1);
                     if (buff.Length < 1) return false;
                 }
+                // Any '-' after the first digit ends the number, so "3-4" gives 3. A number too
+                // large for an int is not salvaged.
+                n = buff.IndexOf('-');
+                if (n >= 0) buff = buff.Remove(n);
+                if (!int.TryParse(buff, out val)) return false;
 
                 if (!canMinus) val = int.Parse(buff);
                 else {
-                    if (m) val = int.Parse(buff);
+                    if (m) val = -int.Parse(buff);
                     else val = int.Parse(buff);
                 }
             }
@@ -832,15 +844,18 @@ namespace StampApp {
                 return;
             }
 
+            StreamWriter sw = null;
             try {
                 // UnicodeEncoding writes UTF-16 with a byte order mark, the same as Save As.
-                StreamWriter sw = new StreamWriter(File.Open(path, FileMode.Create), new UnicodeEncoding());
+                sw = new StreamWriter(File.Open(path, FileMode.Create), new UnicodeEncoding());
                 sw.Write(stmData.CreateXml());
 
                 sw.Close();
                 sw.Dispose();
             }
             catch {
+                // The file is released first, as Save As may write to it.
+                try { sw?.Dispose(); } catch { }
                 mm_File_AltNamed_Clicked(sender, e);
             }
         }
@@ -1439,11 +1454,12 @@ namespace StampApp {
         }
 
         /// <summary>
-        /// Frees the old native buffer, renders page 1 into a new one and wraps it. Returns false
-        /// for a null image or a failed opaque render.
+        /// Releases the old picture and its native buffer, renders page 1 into a new one and wraps
+        /// it. Returns false for a null image or a failed opaque render.
         /// </summary>
         public static bool UpdateImage(Stamper _stm, PdfImage image, bool transparent = false) {
             if (image == null) return false;
+            image.img?.Dispose();
             _stm.FreePictBufEx(image.data);
             int elementperline, h, startLine, w;
             if (transparent) {

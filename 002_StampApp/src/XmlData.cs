@@ -11,8 +11,8 @@ namespace StampApp
     class XmlData
     {
         /// <summary>
-        /// Split keeps empty entries, so "10, 20" gives three parts with an empty middle one. The
-        /// part count decides how values are read.
+        /// Values are parted by any run of these, so "10, 20" gives two parts. The part count
+        /// decides how values are read.
         /// </summary>
         char[] delim = { ' ', ',', ';' };   // 区切り文字
 
@@ -22,6 +22,15 @@ namespace StampApp
 
         XmlNodeList stamps;
         bool hasConfig;
+
+        /// <summary>
+        /// The parts of a value; an empty value gives one empty part.
+        /// </summary>
+        string[] split(string value)
+        {
+            string[] parts = value.Split(delim, StringSplitOptions.RemoveEmptyEntries);
+            return parts.Length > 0 ? parts : new[] { "" };
+        }
 
         // コンストラクタ
         public XmlData(string fileName)
@@ -75,7 +84,7 @@ namespace StampApp
                     //
                     // サイズ属性
                     //
-                    string[] val = attr.Value.Split(delim);
+                    string[] val = split(attr.Value);
 
                     switch (val.Length) {
                     case 0:
@@ -99,7 +108,7 @@ namespace StampApp
                     //
                     // デフォルト値属性
                     //
-                    string[] val = attr.Value.Split(delim);
+                    string[] val = split(attr.Value);
                     // The part count picks the model. One or two parts give gray, with the second
                     // ignored; three give RGB; four or more give CMYK, with extras ignored.
                     switch (val.Length) {
@@ -248,7 +257,7 @@ namespace StampApp
                     //
                     // stamp の位置指定
                     //
-                    string[] val = attr.Value.Split(delim);
+                    string[] val = split(attr.Value);
                     if (val.Length == 1) {
                         s.stampPos[0] = s.stampPos[1] = StampForm.ToFloat(val[0]);
                     } else {
@@ -265,7 +274,7 @@ namespace StampApp
                     //
                     // 行列拡大縮小指定
                     //
-                    string[] val = attr.Value.Split(delim);
+                    string[] val = split(attr.Value);
                     if (val.Length == 1) {
                         // Only entries 0 and 3 of mtrx are written; the rest keep their values.
                         s.mtrx[0] = s.mtrx[3] = StampForm.ToFloat(val[0]);
@@ -353,7 +362,7 @@ namespace StampApp
                     //
                     s.text[tc].cspace = StampForm.ToFloat(attr.Value);
                 } else if (att_name.CompareTo("scale") == 0) {
-                    string[] val = attr.Value.Split(delim);
+                    string[] val = split(attr.Value);
                     s.text[tc].scale = new float[2];
                     switch (val.Length) {
                     case 0:
@@ -368,7 +377,7 @@ namespace StampApp
                         break;
                     }
                 } else if (att_name.CompareTo("expand") == 0) {
-                    string[] val = attr.Value.Split(delim);
+                    string[] val = split(attr.Value);
                     // A new array is zero-filled, so with fewer than four parts all four expand
                     // values stay 0.
                     s.text[tc].expand = new float[4];
@@ -391,12 +400,12 @@ namespace StampApp
                     //
                     // デフォルトカラー属性がなかったら
                     //
-                    s.text[tc].color = get_color(attr.Value);
+                    s.text[tc].color = get_color(attr.Value) ?? s.text[tc].color;
                 } else if (att_name.CompareTo("bolden") == 0) {
                     //
                     // bolden value
                     //
-                    int value = StampForm.ToInt(attr.Value.Split(delim)[0]);
+                    int value = StampForm.ToInt(split(attr.Value)[0]);
                     // Only the first part is read, clamped to -1..4: "7" gives 4 and "-5" gives
                     // -1.
                     if (value < -1) value = -1;
@@ -421,7 +430,7 @@ namespace StampApp
             Color c = new Color(Color.ColorKind.COMMON);
             val = val.Trim();
 
-            if (val.Substring(0, 1) == "#") {
+            if (val.StartsWith("#")) {
                 // RGB color
                 byte sum;
                 byte b;
@@ -463,7 +472,7 @@ namespace StampApp
             }
 
             // comma 数を数えて判断する
-            string[] vars = val.Split(delim);
+            string[] vars = split(val);
             // Values are clamped, not wrapped: gray and CMYK to 0..1, RGB to 0..255, so 300 gives
             // 255.
             switch (vars.Length) {
@@ -553,7 +562,7 @@ namespace StampApp
                     //
                     // border の楕円の丸角
                     //
-                    string[] val = attr.Value.Split(delim);
+                    string[] val = split(attr.Value);
                     switch (val.Length) {
                     case 0:
                         s.border.ellCornerX = s.border.ellCornerY = 0.0f;
@@ -571,7 +580,7 @@ namespace StampApp
                     // 線の色
                     // デフォルトで指定されていなかったら
                     //
-                    s.border.color = get_color(attr.Value);
+                    s.border.color = get_color(attr.Value) ?? s.border.color;
                 }
             }
         }
@@ -594,7 +603,7 @@ namespace StampApp
                     //
                     // border の四角のサイズ
                     //
-                    string[] val = attr.Value.Split(delim);
+                    string[] val = split(attr.Value);
                     switch (val.Length) {
                     case 0:
                         break;
@@ -622,7 +631,7 @@ namespace StampApp
                     //
                     // border の線の色・RGB属性
                     //
-                    s.border.color = get_color(attr.Value);
+                    s.border.color = get_color(attr.Value) ?? s.border.color;
                     // default-color="true" only changes kind. The values come from color or stay
                     // as they were, never from the shared colour. Either attribute order ends with
                     // kind COMMON.
@@ -675,7 +684,7 @@ namespace StampApp
                     //
                     // border の線の色・RGB属性
                     //
-                    s.border.color = get_color(attr.Value);
+                    s.border.color = get_color(attr.Value) ?? s.border.color;
                     // Same default-color rule as in rectangle_tag.
                     if (cappy) {
                         s.border.color.kind = Color.ColorKind.COMMON;
@@ -714,12 +723,12 @@ namespace StampApp
                     //
                     // 単色表示の色
                     //
-                    s.img.mono_color = get_color(attr.Value);
+                    s.img.mono_color = get_color(attr.Value) ?? s.img.mono_color;
                 } else if (string.Compare(att_name, "mono-flag") == 0) {
                     // 単色表示の指定
                     s.img.mono_flag = (string.Compare(attr.Value.ToLower(), "true") == 0);
                 } else if (string.Compare(att_name, "scale") == 0) {
-                    string[] val = attr.Value.Split(delim);
+                    string[] val = split(attr.Value);
                     // scale sets scale_flag to 2 and size sets it to 1; whichever comes later in
                     // the element decides the flag.
                     s.img.scale_flag = 2;
@@ -730,7 +739,7 @@ namespace StampApp
                         s.img.scale[1] = StampForm.ToFloat(val[1]);
                     }
                 } else if (string.Compare(att_name, "size") == 0) {
-                    string[] val = attr.Value.Split(delim);
+                    string[] val = split(attr.Value);
                     s.img.scale_flag = 1;
                     if (val.Length == 1) {
                         s.img.size[0] = s.img.size[1] = StampForm.ToFloat(val[0]);
@@ -739,7 +748,7 @@ namespace StampApp
                         s.img.size[1] = StampForm.ToFloat(val[1]);
                     }
                 } else if (string.Compare(att_name, "offset") == 0) {
-                    string[] val = attr.Value.Split(delim);
+                    string[] val = split(attr.Value);
                     if (val.Length == 1) {
                         s.img.offset[0] = s.img.offset[1] = StampForm.ToFloat(val[0]);
                     } else {
@@ -747,7 +756,7 @@ namespace StampApp
                         s.img.offset[1] = StampForm.ToFloat(val[1]);
                     }
                 } else if (string.Compare(att_name, "expand") == 0) {
-                    string[] val = attr.Value.Split(delim);
+                    string[] val = split(attr.Value);
                     s.img.expand = new float[4];
                     switch (val.Length) {
                     case 0:
@@ -767,15 +776,15 @@ namespace StampApp
                 } else if (string.Compare(att_name, "border-flag") == 0) {
                     s.img.border_flag = (string.Compare(attr.Value.ToLower(), "true") == 0);
                 } else if (string.Compare(att_name, "border-color") == 0) {
-                    s.img.border_color = get_color(attr.Value);
+                    s.img.border_color = get_color(attr.Value) ?? s.img.border_color;
                 } else if (string.Compare(att_name, "border-width") == 0) {
-                    string[] val = attr.Value.Split(delim);
+                    string[] val = split(attr.Value);
                     // Only the first part of border-width is read.
                     s.img.border_width = StampForm.ToFloat(val[0]);
                 } else if (string.Compare(att_name, "background-flag") == 0) {
                     s.img.background_flag = (string.Compare(attr.Value.ToLower(), "true") == 0);
                 } else if (string.Compare(att_name, "background-color") == 0) {
-                    s.img.background_color = get_color(attr.Value);
+                    s.img.background_color = get_color(attr.Value) ?? s.img.background_color;
                 }
             }
         }

@@ -58,8 +58,16 @@ namespace StampApp.Tests
             using (StampForm form = Gui.Editor()) {
                 StampText t = Gui.Data(form).text[0];
                 Rectangle start = Ink(form);
+                Bitmap first = Gui.Preview(form);
                 Gui.Type(form, "fontSizeNum", "50");
                 Assert.Equal(50, t.font_size);
+                Assert.ThrowsAny<ArgumentException>(() => first.Width);    // the earlier picture is released
+                // changes in a row: one render at a time, the later ones wait for it
+                Gui.Render(form, () => {
+                    Gui.Call(form, "Renew_stamp");
+                    Gui.Call(form, "Renew_stamp");
+                    Assert.True(Gui.Get<bool>(Gui.Get(form, "taskFlag"), "waiting"));
+                });
                 Rectangle small = Ink(form);
                 Assert.True(small.Height < start.Height * 0.7);
                 Gui.Type(form, "textTxt", "山田太郎");
@@ -123,6 +131,9 @@ namespace StampApp.Tests
                 Gui.Type(form, "pageWidthNum", "400");
                 Gui.Type(form, "pageHeightNum", "350");
                 Assert.Equal(new Size(400, 350), Gui.Preview(form).Size);
+                Gui.Type(form, "pageHeightNum", "350-1");               // a minus after a digit ends the number
+                C<TextBox>(form, "pageWidthNum").Text = "99999999999";  // too large for a size: not taken
+                Assert.Equal(new[] { 400, 350 }, data.pageSize);
                 Assert.Equal("(14.1 x 12.3 [cm])", C<Label>(form, "stampSize_Lbl").Text);
                 Gui.Type(form, "posXNum", "100");
                 Gui.Type(form, "posYNum", "20");
@@ -387,8 +398,9 @@ namespace StampApp.Tests
                 Assert.Equal(new[] { 80f, 60 }, img.size);
                 Gui.Near(new Rectangle(150, 296 - 160, 80, 60), Gui.Ink(Gui.Preview(form), isBlue));
 
-                string shown = null;
+                string shown = null, size = null;
                 Gui.Answer<ImageDlg>(d => {
+                    size = Gui.Get<NumericBox>(d, "scaleXNum").Text + " " + Gui.Get<NumericBox>(d, "scaleYNum").Text;
                     Gui.Get<CheckBox>(d, "monochromeChk").Checked = true;
                     ChooseRgb("0", "0", "255");
                     Gui.Get<Button>(d, "colorBtn").PerformClick();
@@ -399,6 +411,7 @@ namespace StampApp.Tests
                 }, d => !Gui.Get<bool>(d, "loading"));
                 Gui.Render(form, () => Gui.Click(form, "mm_Edit_Img"));
                 Assert.True(img.mono_flag);
+                Assert.Equal("80 60", size);
                 Assert.StartsWith("[共通色] ", shown);
                 Assert.Equal(Color.ColorKind.COMMON, img.mono_color.kind);
                 Assert.DoesNotContain("monochrome=", Gui.Data(form).CreateXml());

@@ -36,6 +36,8 @@ namespace StampApp.Tests
         public void AcceptsNumbersOnlyStepsWithinLimitsAndResetsTooLargeValues()
         {
             using (Box box = new Box { NumKind = NumberKind.実数, MaximumValue = 10, ParticleFloat = 0.25f }) {
+                int pressed = 0;
+                box.KeyPress += (s, e) => pressed++;
                 Assert.True(box.Type('-'));
                 Assert.True(box.Type('1'));
                 Assert.False(box.Type('a'));
@@ -45,6 +47,7 @@ namespace StampApp.Tests
                 Assert.False(box.Type('.'));        // one '.'
                 Assert.True(box.Type('5'));
                 Assert.Equal("-1.5", box.Text);
+                Assert.Equal(8, pressed);           // the form's own KeyPress handlers see every key
 
                 box.Text = "9.9";
                 box.Arrow(Keys.Up);

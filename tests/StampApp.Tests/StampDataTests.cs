@@ -139,6 +139,23 @@ namespace StampApp.Tests
                 SameColor(s.img.border_color, b.img.border_color);
                 SameColor(s.img.background_color, b.img.background_color);
             }
+
+            // written by hand: values parted by a comma and a blank, colours get_color refuses
+            string hand = Path.Combine(dir, "hand.stm");
+            foreach (string border in new[] { "rect", "circle" }) {
+                File.WriteAllText(hand, "<pdfstamp><config size=\"300, 200\"/><stamp pos=\"10, 20\">" +
+                                        "<text value=\"a\" color=\"0, 128, 255\"/><text value=\"b\" color=\"0.1, 0.2, 0.3, 0.4\"/>" +
+                                        "<text value=\"c\" color=\" \"/>" +
+                                        "<" + border + " default-color=\"true\" color=\"1 2\"/></stamp></pdfstamp>");
+                StampData h = new StampData();
+                new XmlData(hand).StampData(h);
+                Assert.Equal(new[] { 300, 200 }, h.pageSize);
+                Assert.Equal(new[] { 10f, 20 }, h.stampPos);
+                SameColor(Rgb(0, 128, 255), h.text[0].color);
+                SameColor(Cmyk(0.1f, 0.2f, 0.3f, 0.4f), h.text[1].color);
+                SameColor(Gray(0), h.text[2].color);
+                Assert.Equal(Color.ColorKind.COMMON, h.border.color.kind);
+            }
             Assert.Empty(Gui.Messages);
         }
 

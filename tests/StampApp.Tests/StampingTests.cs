@@ -42,6 +42,9 @@ namespace StampApp.Tests
                     Gui.Get<CheckBox>(f, "lockChk").Checked = false;
                     Gui.Get<NumericBox>(f, "alphaNum").Text = "50";
                     Gui.Get<ComboBox>(f, "creationCmb").SelectedIndex = 1;
+                    Gui.Get<DateTimePicker>(f, "creationDate").Value = new DateTime(2024, 5, 6, 7, 8, 9);
+                    Gui.Get<ComboBox>(f, "modCmb").SelectedIndex = 1;
+                    Gui.Get<DateTimePicker>(f, "modDate").Value = new DateTime(2025, 1, 2, 3, 4, 5);
                     Place(f, 100, 400);
                     Gui.AnswerFile(once);
                     Gui.Click(f, "mm_File_Save_Clicked");
@@ -71,6 +74,8 @@ namespace StampApp.Tests
                 Assert.Equal("山田", a.Title);
                 Assert.Equal("承認印", a.Subject);
                 Assert.False(a.Flags.HasFlag(PdfAnnotationFlags.Locked));
+                Assert.Equal(new DateTime(2024, 5, 6, 7, 8, 9), a.Elements.GetDateTime("/CreationDate", DateTime.MinValue));
+                Assert.Equal(new DateTime(2025, 1, 2, 3, 4, 5), a.Elements.GetDateTime("/M", DateTime.MinValue));
             }
             using (Bitmap page = Gui.RenderPdf(twice, 2)) {
                 Assert.True(Gui.Count(page, Pink, new Rectangle(100, 100, 150, 300)) > 500);
@@ -82,6 +87,8 @@ namespace StampApp.Tests
         public void PagesXmlAnotherPdfAndZoom()
         {
             string pdf = Gui.Pdf(dir, 3), other = Gui.Pdf(dir, 1, "other.pdf"), xml = Path.Combine(dir, "stamp.xml");
+            string bad = Path.Combine(dir, "bad.pdf"), lost = Path.Combine(dir, "lost.pdf");
+            File.WriteAllText(bad, "no PDF");
             List<string> seen = new List<string>();
             using (StampForm form = Gui.Editor()) {
                 Gui.AnswerFile(pdf);
@@ -103,9 +110,24 @@ namespace StampApp.Tests
                     Gui.Get<ComboBox>(f, "sizeModeCmb").SelectedIndex = 1;
                     seen.Add(Gui.Get<PictureBox>(f, "pdfPict").SizeMode + " " + Gui.Get<StampAppSetting>(f, "PF").pdfSizeMode);
 
+                    // a file that does not open leaves the PDF that is open
+                    Gui.AnswerFile(bad);
+                    Gui.AnswerMessage();
+                    Gui.Click(f, "mm_File_Open_Clicked");
+                    seen.Add(Path.GetFileName(Gui.Get<StampAppSetting>(f, "PF").lastPdf) + " " + Path.GetFileName(Gui.Get<string>(f, "originalPdf")));
+
                     Gui.AnswerFile(other);
                     Gui.Click(f, "mm_File_Open_Clicked");
                     seen.Add(f.Text + " " + on("mm_V_Prev") + on("mm_V_Next") + on("mm_F_Save"));
+
+                    // the PDF is gone when saving: nothing is written and the stamp stays placed
+                    Place(f, 40, 450);
+                    File.Delete(other);
+                    Gui.AnswerFile(lost);
+                    Gui.AnswerMessage();
+                    Exception error = Record.Exception(() => Gui.Click(f, "mm_File_Save_Clicked"));
+                    StampData data = Gui.Get<StampData>(f, "stmData");
+                    seen.Add(error + " " + data.stampPos[0] + " " + data.stampPos[1] + " " + File.Exists(lost) + on("mm_F_Save"));
                     f.Close();
                 });
                 Gui.Render(form, () => Gui.Click(form, "mm_Edit_Stamp_Clicked"));
@@ -116,7 +138,10 @@ namespace StampApp.Tests
                 "電子押印 - in.pdf [ 2 ] TrueTrue",
                 "電子押印 - in.pdf [ 3 ] TrueFalse",
                 "Zoom 1",
-                "電子押印 - other.pdf FalseFalseFalse" }, seen);
+                "in.pdf in.pdf",
+                "電子押印 - other.pdf FalseFalseFalse",
+                " 0 0 FalseTrue" }, seen);
+            Assert.Equal(new[] { "オープン失敗", "保存失敗" }, Gui.Messages);
             StampData back = new StampData();
             new XmlData(xml).StampData(back);
             Assert.Equal("all", back.page);
@@ -138,6 +163,20 @@ namespace StampApp.Tests
             string stamped = Path.Combine(dir, "in_Stamped.pdf");
             using (Bitmap page = Gui.RenderPdf(stamped, 1)) Assert.Equal(0, Gui.Count(page, Gui.StampRed));
             using (Bitmap page = Gui.RenderPdf(stamped, 2)) Assert.True(Gui.Count(page, Gui.StampRed) > 500);
+        }
+
+        [Fact]
+        public void APdfThatDoesNotOpenSaysSoOnceAndClosesTheWindow()
+        {
+            string bad = Path.Combine(dir, "bad.pdf");
+            File.WriteAllText(bad, "no PDF");
+            using (StampForm form = Gui.Editor()) {
+                Gui.AnswerFile(bad);
+                Gui.AnswerMessage();
+                Gui.Render(form, () => Gui.Click(form, "mm_Edit_Stamp_Clicked"));
+                Gui.Answered();
+            }
+            Assert.Equal(new[] { "オープン失敗" }, Gui.Messages);
         }
 
         // height in pixels of the picture that stamped the page
