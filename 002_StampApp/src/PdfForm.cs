@@ -920,6 +920,7 @@ public class PdfForm : Form {
           var page = new StampPage(selectedPageNumber, pageSecCmb.SelectedIndex);
           stm.PaintStampData(stmData.CreateXml(false, page));
           var lastStampedPdf = stampedPdf;
+          var failed = false;
           stampedPdf = sfd.FileName;
           // When writing to the chosen name fails, the document is written beside it under a "_$"
           // prefix. It is closed, the target is deleted, and the temporary file is moved onto the
@@ -927,25 +928,23 @@ public class PdfForm : Form {
           // target is left as it was and the stamp stays placed.
           if (stm.SavePDF(stampedPdf) != 0) {
             stampedPdf = Path.GetDirectoryName(sfd.FileName) + @"\_$" + Path.GetFileName(sfd.FileName);
-            var failed = stm.SavePDF(stampedPdf) != 0;
+            failed = stm.SavePDF(stampedPdf) != 0;
             stm.CloseDoc();
-            if (failed) {
-              stampedPdf = lastStampedPdf;
-              stmData.stampPos[0] = origX;
-              stmData.stampPos[1] = origY;
-              stmData.layer = cpLayer;
-              MessageBox.Show("保存失敗");
-              return;
+            if (!failed) {
+              File.Delete(sfd.FileName);
+              File.Move(stampedPdf, sfd.FileName);
             }
-            File.Delete(sfd.FileName);
-            File.Move(stampedPdf, sfd.FileName);
-            stampedPdf = sfd.FileName;
+            stampedPdf = failed ? lastStampedPdf : sfd.FileName;
           } else {
             stm.CloseDoc();
           }
           stmData.stampPos[0] = origX;
           stmData.stampPos[1] = origY;
           stmData.layer = cpLayer;
+          if (failed) {
+            MessageBox.Show("保存失敗");
+            return;
+          }
         } else {
           return;
         }

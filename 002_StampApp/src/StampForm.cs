@@ -125,7 +125,7 @@ namespace StampApp {
                     taskFlag.waiting = true;
                     return;
                 }
-                // Set here, not only when the task starts, so a change right after this one waits.
+                // Set here, before the task starts, so a change right after this one waits.
                 taskFlag.running = true;
             }
 
@@ -170,10 +170,7 @@ namespace StampApp {
         /// </summary>
         private System.Threading.Tasks.Task CreateNewImage(Control control, Action callback) {
             return new System.Threading.Tasks.Task(() => {
-                lock (taskFlag) {
-                    taskFlag.running = true;
-                }
-
+                // Renew_stamp has set running before it started this task.
                 stm.ResetStamp();
                 stm.OpenNewDoc(stmData.pageSize[0], stmData.pageSize[1], 0);
                 stm.ClearStampBoundary();
@@ -285,11 +282,7 @@ namespace StampApp {
                 if (n >= 0) buff = buff.Remove(n);
                 if (!int.TryParse(buff, out val)) return false;
 
-                if (!canMinus) val = int.Parse(buff);
-                else {
-                    if (m) val = -int.Parse(buff);
-                    else val = int.Parse(buff);
-                }
+                if (canMinus && m) val = -val;
             }
             return true;
         }
