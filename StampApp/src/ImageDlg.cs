@@ -216,11 +216,10 @@ namespace StampApp {
         {   // 入力値チェック
             if (loading) { return; }
             // 設定値反映
-            int k;
             // Set before the boxes are refilled. The refill raises scaleNum_Changed, which stores
             // the shown values into the array the new index selects.
-            img.scale_flag = k = scaleCmb.SelectedIndex;
-            switch (k) {
+            img.scale_flag = scaleCmb.SelectedIndex;
+            switch (img.scale_flag) {
             case 0:
                 scaleXNum.Enabled = scaleYNum.Enabled = scalexLbl.Enabled = scaleyLbl.Enabled = false;
                 scaleXNum.Text = scaleYNum.Text = "";

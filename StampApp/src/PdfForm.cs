@@ -330,7 +330,7 @@ public class PdfForm : Form {
       this.alphaNum.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Right)));
       this.alphaNum.CanMinusValue = false;
       this.alphaNum.Location = new Point(409, 103);
-      this.alphaNum.MaximumValue = ((uint)(100u));
+      this.alphaNum.MaximumValue = 100u;
       this.alphaNum.Name = "alphaNum";
       this.alphaNum.ParticleFloat = 0.5F;
       this.alphaNum.Size = new Size(46, 19);
@@ -374,7 +374,7 @@ public class PdfForm : Form {
       this.mtrxANum.CanMinusValue = false;
       this.mtrxANum.Enabled = false;
       this.mtrxANum.Location = new Point(468, 127);
-      this.mtrxANum.MaximumValue = ((uint)(0u));
+      this.mtrxANum.MaximumValue = 0u;
       this.mtrxANum.Name = "mtrxANum";
       this.mtrxANum.ParticleFloat = 0.25F;
       this.mtrxANum.Size = new Size(39, 19);
@@ -396,7 +396,7 @@ public class PdfForm : Form {
       this.mtrxDNum.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Right)));
       this.mtrxDNum.Enabled = false;
       this.mtrxDNum.Location = new Point(539, 127);
-      this.mtrxDNum.MaximumValue = ((uint)(0u));
+      this.mtrxDNum.MaximumValue = 0u;
       this.mtrxDNum.Name = "mtrxDNum";
       this.mtrxDNum.ParticleFloat = 0.25F;
       this.mtrxDNum.Size = new Size(39, 19);
@@ -709,11 +709,9 @@ public class PdfForm : Form {
     // PDF表示サイズ調整
       sizeModeCmb.SelectedIndex = PF.pdfSizeMode;
     // フォーム位置
-      var w = PF.width;
-      var h = PF.height;
-      // Stored sizes are raised to the form's MinimumSize of 625 x 488.
-      Width = w < 625 ? 625 : w;
-      Height = h < 488 ? 488 : h;
+      // Stored sizes are raised to the form's MinimumSize.
+      Width = Math.Max(PF.width, MinimumSize.Width);
+      Height = Math.Max(PF.height, MinimumSize.Height);
    // 既定レイヤ
       mtrxLbl.Visible = mtrxALbl.Visible = mtrxDLbl.Visible = mtrxANum.Visible = mtrxDNum.Visible = false;   // 非表示
       layerCmb.SelectedIndex = PF.layer;
@@ -724,7 +722,7 @@ public class PdfForm : Form {
   // フィールド値初期設定／PDF展開
     private void init(int stampX, int stampY, string pdfPath, bool register = true) {
       // On any failure mustClose is set, and the form closes itself once it is shown.
-      if (stm.OpenDoc(pdfPath, "") != 0) {
+      if (stm.OpenDoc(pdfPath, "") != (int)Erresult.ERR_OK) {
         MessageBox.Show("オープン失敗");
         mustClose = true;
         return;
@@ -926,9 +924,9 @@ public class PdfForm : Form {
           // prefix. It is closed, the target is deleted, and the temporary file is moved onto the
           // chosen name. The move needs the document closed first. When that write fails too, the
           // target is left as it was and the stamp stays placed.
-          if (stm.SavePDF(stampedPdf) != 0) {
+          if (stm.SavePDF(stampedPdf) != (int)Erresult.ERR_OK) {
             stampedPdf = Path.GetDirectoryName(sfd.FileName) + @"\_$" + Path.GetFileName(sfd.FileName);
-            failed = stm.SavePDF(stampedPdf) != 0;
+            failed = stm.SavePDF(stampedPdf) != (int)Erresult.ERR_OK;
             stm.CloseDoc();
             if (!failed) {
               File.Delete(sfd.FileName);

@@ -924,8 +924,8 @@ namespace StampApp {
                 // The document covers the stamp's extent plus its offset, rounded. For width 100.4
                 // and x_pos -20, (int)(100.4 + 20 + 0.5) = 120, then raised to pageSize[0] if that
                 // is larger.
-                int wth = (int)((float)stmData.width + Math.Abs(stmData.x_pos) + 0.5f);
-                int hgt = (int)((float)stmData.height + Math.Abs(stmData.y_pos) + 0.5f);
+                int wth = (int)(stmData.width + Math.Abs(stmData.x_pos) + 0.5f);
+                int hgt = (int)(stmData.height + Math.Abs(stmData.y_pos) + 0.5f);
                 if (stmData.x_pos >= 0f && stmData.y_pos >= 0f) {
                     if (wth < stmData.pageSize[0]) wth = stmData.pageSize[0];
                     if (hgt < stmData.pageSize[1]) hgt = stmData.pageSize[1];
@@ -942,7 +942,7 @@ namespace StampApp {
                     if (wth < stmData.pageSize[0]) wth = stmData.pageSize[0];
                     // In this branch the height is height - y_pos and is not raised to the page
                     // height. For height 80 and y_pos -10 it is 90.
-                    hgt = (int)((float)stmData.height - stmData.y_pos + 0.5f);
+                    hgt = (int)(stmData.height - stmData.y_pos + 0.5f);
                     stmData.stampPos[1] = -stmData.y_pos;
                 }
                 else // if (stmData.x_pos < 0f && stmData.y_pos < 0f)
@@ -1007,8 +1007,8 @@ namespace StampApp {
                 float tempX = stmData.stampPos[0];
                 float tempY = stmData.stampPos[1];
 
-                int wth = (int)((float)stmData.width + Math.Abs(stmData.x_pos) + 0.5f);
-                int hgt = (int)((float)stmData.height + Math.Abs(stmData.y_pos) + 0.5f);
+                int wth = (int)(stmData.width + Math.Abs(stmData.x_pos) + 0.5f);
+                int hgt = (int)(stmData.height + Math.Abs(stmData.y_pos) + 0.5f);
                 if (stmData.x_pos >= 0f && stmData.y_pos >= 0f) {
                     if (wth < stmData.pageSize[0]) wth = stmData.pageSize[0];
                     if (hgt < stmData.pageSize[1]) hgt = stmData.pageSize[1];
@@ -1020,7 +1020,7 @@ namespace StampApp {
                 }
                 else if (stmData.x_pos >= 0f && stmData.y_pos < 0f) {
                     if (wth < stmData.pageSize[0]) wth = stmData.pageSize[0];
-                    hgt = (int)((float)stmData.height - stmData.y_pos + 0.5f);
+                    hgt = (int)(stmData.height - stmData.y_pos + 0.5f);
                     stmData.stampPos[1] = -stmData.y_pos;
                 }
                 else // if (stmData.x_pos < 0f && stmData.y_pos < 0f)
@@ -1137,8 +1137,8 @@ namespace StampApp {
                 float tempX = stmData.stampPos[0];
                 float tempY = stmData.stampPos[1];
 
-                int wth = (int)((float)stmData.width + Math.Abs(stmData.x_pos) + 0.5f);
-                int hgt = (int)((float)stmData.height + Math.Abs(stmData.y_pos) + 0.5f);
+                int wth = (int)(stmData.width + Math.Abs(stmData.x_pos) + 0.5f);
+                int hgt = (int)(stmData.height + Math.Abs(stmData.y_pos) + 0.5f);
                 if (stmData.x_pos >= 0f && stmData.y_pos >= 0f) {
                     if (wth < stmData.pageSize[0]) wth = stmData.pageSize[0];
                     if (hgt < stmData.pageSize[1]) hgt = stmData.pageSize[1];
@@ -1150,7 +1150,7 @@ namespace StampApp {
                 }
                 else if (stmData.x_pos >= 0f && stmData.y_pos < 0f) {
                     if (wth < stmData.pageSize[0]) wth = stmData.pageSize[0];
-                    hgt = (int)((float)stmData.height - stmData.y_pos + 0.5f);
+                    hgt = (int)(stmData.height - stmData.y_pos + 0.5f);
                     stmData.stampPos[1] = -stmData.y_pos;
                 }
                 else // if (stmData.x_pos < 0f && stmData.y_pos < 0f)
@@ -1460,9 +1460,8 @@ namespace StampApp {
                 image.img = new Bitmap(elementperline, h, startLine, PixelFormat.Format32bppArgb, image.data);
             }
             else {
-                int bytePerLine;
-                if (_stm.CreatePictBufPageEx(1, 1u, 4u, out image.data, out bytePerLine, out h, out startLine, out w) != (int)Erresult.ERR_OK) return false;
-                image.img = new Bitmap(bytePerLine, h, startLine, PixelFormat.Format24bppRgb, image.data);
+                if (_stm.CreatePictBufPageEx(1, 1u, 4u, out image.data, out elementperline, out h, out startLine, out w) != (int)Erresult.ERR_OK) return false;
+                image.img = new Bitmap(elementperline, h, startLine, PixelFormat.Format24bppRgb, image.data);
             }
             return true;
         }

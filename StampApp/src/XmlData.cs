@@ -432,10 +432,9 @@ namespace StampApp
 
             if (val.StartsWith("#")) {
                 // RGB color
-                byte sum;
                 byte b;
                 c.kind = Color.ColorKind.RGB;
-                sum = c.rgb[0] = c.rgb[1] = c.rgb[2] = 0;
+                c.rgb[0] = c.rgb[1] = c.rgb[2] = 0;
                 val = val.Substring(1);
                 int slen = val.Length;
                 // Fewer than three hex digits give black.
