@@ -191,7 +191,7 @@ namespace NumericBoxLib
         /// <summary>
         /// 変更後1度だけ呼ばれる処理
         /// </summary>
-        /// <param name="e">EventArf情報(TextBoxと同様だから無視)</param>
+        /// <param name="e">EventArgs情報(TextBoxと同様だから無視)</param>
         protected override void OnTextChanged(EventArgs e)
         {
             // This flag decides whether another '.' is accepted and whether ".0" is appended.

@@ -55,7 +55,7 @@ namespace StampApp {
         private TextBox bBackColorTxt;
         private CheckBox bBackColorChk;
         private CheckBox borderChk;
-        private Button bColoBtn;
+        private Button bColorBtn;
         private TextBox bColorTxt;
         private GroupBox borderGrp;
         private NumericBoxLib.NumericBox bWidthNum;
@@ -136,32 +136,32 @@ namespace StampApp {
             // 原寸では無視
             if (scaleCmb.SelectedIndex == 0) { return; }
             //
-            TextBox bxc = (TextBox)sender;
+            TextBox box = (TextBox)sender;
             float val;
             //
             switch (scaleCmb.SelectedIndex) {
             case 1:
-                switch (bxc.Tag as string) {
+                switch (box.Tag as string) {
                 case "X": // 横
                     // If the text does not convert, nothing is stored and the preview is not
                     // redrawn.
-                    if (!stmFrm.Convert_to_float(bxc.Text, out val, "横={0}", "正数値を指定します", false)) { return; }
+                    if (!stmFrm.Convert_to_float(box.Text, out val, "横={0}", "正数値を指定します", false)) { return; }
                     img.size[0] = val;
                     break;
                 case "Y": // 縦
-                    if (!stmFrm.Convert_to_float(bxc.Text, out val, "縦={0}", "正数値を指定します", false)) { return; }
+                    if (!stmFrm.Convert_to_float(box.Text, out val, "縦={0}", "正数値を指定します", false)) { return; }
                     img.size[1] = val;
                     break;
                 }
                 break;
             case 2:
-                switch (bxc.Tag as string) {
+                switch (box.Tag as string) {
                 case "X": // 横
-                    if (!stmFrm.Convert_to_float(bxc.Text, out val, "横={0}", "正数値を指定します", false)) { return; }
+                    if (!stmFrm.Convert_to_float(box.Text, out val, "横={0}", "正数値を指定します", false)) { return; }
                     img.scale[0] = val;
                     break;
                 case "Y": // 縦
-                    if (!stmFrm.Convert_to_float(bxc.Text, out val, "縦={0}", "正数値を指定します", false)) { return; }
+                    if (!stmFrm.Convert_to_float(box.Text, out val, "縦={0}", "正数値を指定します", false)) { return; }
                     img.scale[1] = val;
                     break;
                 }
@@ -243,18 +243,18 @@ namespace StampApp {
         private void offsetNum_Changed(object sender, EventArgs e)
         {   //　入力値チェック
             if (loading) { return; }
-            TextBox bxc = (TextBox)sender;
+            TextBox box = (TextBox)sender;
             float val;
             //
-            switch (bxc.Tag as string) {
+            switch (box.Tag as string) {
             case "X":  // 横
                 // Offsets pass true and an empty message, unlike size and padding. The offset
                 // boxes also have UseMinimumValue off.
-                if (!stmFrm.Convert_to_float(bxc.Text, out val, "横={0}", "", true)) { return; }
+                if (!stmFrm.Convert_to_float(box.Text, out val, "横={0}", "", true)) { return; }
                 img.offset[0] = val;
                 break;
             case "Y":  // 縦
-                if (!stmFrm.Convert_to_float(bxc.Text, out val, "縦={0}", "", true)) { return; }
+                if (!stmFrm.Convert_to_float(box.Text, out val, "縦={0}", "", true)) { return; }
                 img.offset[1] = val;
                 break;
             }
@@ -265,25 +265,25 @@ namespace StampApp {
         private void padNum_Changed(object sender, EventArgs e)
         {   //　入力値チェック
             if (loading) { return; }
-            TextBox bxc = (TextBox)sender;
+            TextBox box = (TextBox)sender;
             float  val;
             //
-            switch (bxc.Tag as string) {
+            switch (box.Tag as string) {
             case "L": // 左
-                if (!stmFrm.Convert_to_float(bxc.Text, out val, "左={0}", "正数値を指定します", false)) { return; }
+                if (!stmFrm.Convert_to_float(box.Text, out val, "左={0}", "正数値を指定します", false)) { return; }
                 // expand is ordered left, right, top, bottom.
                 img.expand[0] = val;
                 break;
             case "R": // 右
-                if (!stmFrm.Convert_to_float(bxc.Text, out val, "右={0}", "正数値を指定します", false)) { return; }
+                if (!stmFrm.Convert_to_float(box.Text, out val, "右={0}", "正数値を指定します", false)) { return; }
                 img.expand[1] = val;
                 break;
             case "T": // 上
-                if (!stmFrm.Convert_to_float(bxc.Text, out val, "上={0}", "正数値を指定します", false)) { return; }
+                if (!stmFrm.Convert_to_float(box.Text, out val, "上={0}", "正数値を指定します", false)) { return; }
                 img.expand[2] = val;
                 break;
             case "B": // 下
-                if (!stmFrm.Convert_to_float(bxc.Text, out val, "下={0}", "正数値を指定します", false)) { return; }
+                if (!stmFrm.Convert_to_float(box.Text, out val, "下={0}", "正数値を指定します", false)) { return; }
                 img.expand[3] = val;
                 break;
             }
@@ -333,7 +333,7 @@ namespace StampApp {
             stmFrm.Renew_stamp();
         }
         //  枠内背景色　変更処理
-        private void bBackCoorBtn_Clicked(object sender, EventArgs e)
+        private void bBackColorBtn_Clicked(object sender, EventArgs e)
         {
             Color rColor;
             if (img.background_color.kind == Color.ColorKind.COMMON) {
@@ -413,7 +413,7 @@ namespace StampApp {
             this.borderGrp = new GroupBox();
             this.bColorTxt = new TextBox();
             this.bWidthNum = new NumericBoxLib.NumericBox();
-            this.bColoBtn = new Button();
+            this.bColorBtn = new Button();
             this.bWidthLbl = new Label();
             this.bBackColorChk = new CheckBox();
             this.borderChk = new CheckBox();
@@ -540,13 +540,13 @@ namespace StampApp {
             this.bBackColorBtn.TabIndex = 37;
             this.bBackColorBtn.Text = "...";
             this.bBackColorBtn.UseVisualStyleBackColor = true;
-            this.bBackColorBtn.Click += new EventHandler(this.bBackCoorBtn_Clicked);
+            this.bBackColorBtn.Click += new EventHandler(this.bBackColorBtn_Clicked);
             // 
             // borderGrp
             // 
             this.borderGrp.Controls.Add(this.bColorTxt);
             this.borderGrp.Controls.Add(this.bWidthNum);
-            this.borderGrp.Controls.Add(this.bColoBtn);
+            this.borderGrp.Controls.Add(this.bColorBtn);
             this.borderGrp.Controls.Add(this.bWidthLbl);
             this.borderGrp.Enabled = false;
             this.borderGrp.Location = new Point(28, 196);
@@ -574,15 +574,15 @@ namespace StampApp {
             this.bWidthNum.TextAlign = HorizontalAlignment.Center;
             this.bWidthNum.TextChanged += new EventHandler(this.bWidthNum_Changed);
             // 
-            // bColoBtn
+            // bColorBtn
             // 
-            this.bColoBtn.Location = new Point(343, 16);
-            this.bColoBtn.Name = "bColoBtn";
-            this.bColoBtn.Size = new Size(26, 23);
-            this.bColoBtn.TabIndex = 33;
-            this.bColoBtn.Text = "...";
-            this.bColoBtn.UseVisualStyleBackColor = true;
-            this.bColoBtn.Click += new EventHandler(this.bColorBtn_Clicked);
+            this.bColorBtn.Location = new Point(343, 16);
+            this.bColorBtn.Name = "bColorBtn";
+            this.bColorBtn.Size = new Size(26, 23);
+            this.bColorBtn.TabIndex = 33;
+            this.bColorBtn.Text = "...";
+            this.bColorBtn.UseVisualStyleBackColor = true;
+            this.bColorBtn.Click += new EventHandler(this.bColorBtn_Clicked);
             // 
             // bWidthLbl
             // 

@@ -40,8 +40,8 @@ namespace StampApp {
         /// </summary>
         public StampAppSetting(String ext) {
             string apName = Path.GetFileNameWithoutExtension(Application.ExecutablePath);
-            string lmName = apName + "." + ext;
-            PATH = Application.LocalUserAppDataPath + @"/" + lmName;
+            string fileName = apName + "." + ext;
+            PATH = Application.LocalUserAppDataPath + @"/" + fileName;
             string dir = Path.GetDirectoryName(PATH);
             if (!Directory.Exists(dir)) Directory.CreateDirectory(dir);
 

@@ -681,11 +681,11 @@ namespace StampApp {
             stmData.config.sizeMode = SF.stampSizeMode;
 
             // Load Stamp Setting //
-            string stamSettingFile = SF.lastStampSetting;
+            string stampSettingFile = SF.lastStampSetting;
             stmData.visible_text_num = 0;
 
-            if (File.Exists(stamSettingFile)) {   // Load Default Stamp Setting
-                XmlData xml = new XmlData(stamSettingFile);
+            if (File.Exists(stampSettingFile)) {   // Load Default Stamp Setting
+                XmlData xml = new XmlData(stampSettingFile);
 
                 // A file with no stamp falls back to the defaults. The window title still shows
                 // that file's name, and curr_stm_file is left unset.
@@ -696,12 +696,12 @@ namespace StampApp {
                     xml.StampData(stmData);
                     show_all_value();
 
-                    stmData.misc.curr_stm_file = Path.GetFileName(stamSettingFile);
-                    stmData.misc.curr_stm_dir = Path.GetDirectoryName(stamSettingFile);
+                    stmData.misc.curr_stm_file = Path.GetFileName(stampSettingFile);
+                    stmData.misc.curr_stm_dir = Path.GetDirectoryName(stampSettingFile);
                     // Changes the current directory for the whole process.
                     Directory.SetCurrentDirectory(stmData.misc.curr_stm_dir);
                 }
-                this.Text = "電子印鑑 - " + Path.GetFileNameWithoutExtension(stamSettingFile);
+                this.Text = "電子印鑑 - " + Path.GetFileNameWithoutExtension(stampSettingFile);
             }
             else {  // or Load Blank Data
                 // No remembered file: default data under the name 新規.stm in the current directory.
@@ -1425,12 +1425,12 @@ namespace StampApp {
             if (transparent) {
                 // The two variants differ only in the first code passed and in the pixel format
                 // the buffer is read as: 32-bit ARGB or 24-bit RGB.
-                _stm.CreatePictBufPageEx(pageNumber, 5u, 4u, out image.data, out int elementperline, out int h, out int startLine, out int w);
-                image.img = new Bitmap(elementperline, h, startLine, PixelFormat.Format32bppArgb, image.data);
+                _stm.CreatePictBufPageEx(pageNumber, 5u, 4u, out image.data, out int width, out int height, out int stride, out int w);
+                image.img = new Bitmap(width, height, stride, PixelFormat.Format32bppArgb, image.data);
             }
             else {
-                _stm.CreatePictBufPageEx(pageNumber, 1u, 4u, out image.data, out int elementperline, out int h, out int startLine, out int w);
-                image.img = new Bitmap(elementperline, h, startLine, PixelFormat.Format24bppRgb, image.data);
+                _stm.CreatePictBufPageEx(pageNumber, 1u, 4u, out image.data, out int width, out int height, out int stride, out int w);
+                image.img = new Bitmap(width, height, stride, PixelFormat.Format24bppRgb, image.data);
             }
             return image;
         }
@@ -1454,14 +1454,14 @@ namespace StampApp {
             if (image == null) return false;
             image.img?.Dispose();
             _stm.FreePictBufEx(image.data);
-            int elementperline, h, startLine, w;
+            int width, height, stride, w;
             if (transparent) {
-                _stm.CreatePictBufPageEx(1, 5u, 4u, out image.data, out elementperline, out h, out startLine, out w);
-                image.img = new Bitmap(elementperline, h, startLine, PixelFormat.Format32bppArgb, image.data);
+                _stm.CreatePictBufPageEx(1, 5u, 4u, out image.data, out width, out height, out stride, out w);
+                image.img = new Bitmap(width, height, stride, PixelFormat.Format32bppArgb, image.data);
             }
             else {
-                if (_stm.CreatePictBufPageEx(1, 1u, 4u, out image.data, out elementperline, out h, out startLine, out w) != (int)Erresult.ERR_OK) return false;
-                image.img = new Bitmap(elementperline, h, startLine, PixelFormat.Format24bppRgb, image.data);
+                if (_stm.CreatePictBufPageEx(1, 1u, 4u, out image.data, out width, out height, out stride, out w) != (int)Erresult.ERR_OK) return false;
+                image.img = new Bitmap(width, height, stride, PixelFormat.Format24bppRgb, image.data);
             }
             return true;
         }
@@ -2013,23 +2013,23 @@ namespace StampApp {
                 }
                 case 1: {
                     string[] cmykName = { "シアン", "マゼンタ", "イエロー", "墨" };
-                    int side = -1;
+                    int channel = -1;
                     switch (box.Tag) {
-                        case "0": side = 0; break;
-                        case "1": side = 1; break;
-                        case "2": side = 2; break;
-                        case "3": side = 3; break;
+                        case "0": channel = 0; break;
+                        case "1": channel = 1; break;
+                        case "2": channel = 2; break;
+                        case "3": channel = 3; break;
                         default:
                             break;
                     }
 
-                    if (side >= 0) {
-                        if (!Convert_to_float(nums[side].Text, out fval, cmykName[side] + "={0}", "正数値(0~1)を指定します")) return;
+                    if (channel >= 0) {
+                        if (!Convert_to_float(nums[channel].Text, out fval, cmykName[channel] + "={0}", "正数値(0~1)を指定します")) return;
                         if (fval > 1f) {
-                            appStatLbl.Text = cmykName[side] + "=1";
+                            appStatLbl.Text = cmykName[channel] + "=1";
                             fval = 1f;
                         }
-                        index = side;
+                        index = channel;
                     }
 
                     if (fval < 0f) fval = 0f;

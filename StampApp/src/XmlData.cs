@@ -310,13 +310,13 @@ namespace StampApp
             }
 
             bool flag_visible = false;  // visibility 属性の有無
-            bool flag_cappy = false;
+            bool flag_default_color = false;
             // This pass runs first so that when default-color is present, whatever its value, a
             // color attribute anywhere in the element is ignored.
             foreach (XmlAttribute attr in tag.Attributes) {
                 // デフォルトカラー属性があるか
                 if (string.Compare(attr.Name.ToLower(), "default-color") == 0) {
-                    flag_cappy = true;
+                    flag_default_color = true;
                     // ColorCopy copies values but not kind, so kind is set to COMMON next.
                     s.misc.color.ColorCopy(s.text[tc].color);   // Misc に記録されているデフォルトカラーのコピー
                     s.text[tc].color.kind = Color.ColorKind.COMMON;     // 特別な色
@@ -396,7 +396,7 @@ namespace StampApp
                         s.text[tc].expand[3] = StampForm.ToFloat(val[3]);
                         break;
                     }
-                } else if (att_name.CompareTo("color") == 0 && !flag_cappy) {
+                } else if (att_name.CompareTo("color") == 0 && !flag_default_color) {
                     //
                     // デフォルトカラー属性がなかったら
                     //
@@ -533,12 +533,12 @@ namespace StampApp
             s.border.kind = BorderKind.ELLIPSE;
 
             // デフォルトカラー属性があるか
-            bool cappy = false;
+            bool default_color = false;
             // As in text_tag, the mere presence of default-color copies the shared colour and
             // makes any color attribute ignored.
             foreach (XmlAttribute attr in tag.Attributes) {
                 if (string.Compare(attr.Name.ToLower(), "default-color") == 0) {
-                    cappy = true;
+                    default_color = true;
                     s.misc.color.ColorCopy(s.border.color);     // Misc に記録されているデフォルトカラーのコピー
                     s.border.color.kind = Color.ColorKind.COMMON;   // 特別な色
                     break;
@@ -574,7 +574,7 @@ namespace StampApp
                         s.border.ellCornerY = StampForm.ToFloat(val[1]);
                         break;
                     }
-                } else if (att_name.CompareTo("color") == 0 && !cappy) {
+                } else if (att_name.CompareTo("color") == 0 && !default_color) {
                     //
                     // 線の色
                     // デフォルトで指定されていなかったら
@@ -594,7 +594,7 @@ namespace StampApp
             s.border.recWidth = s.border.recHeight = 10.0f;
 
             // デフォルトカラー属性があるか
-            bool cappy = false;
+            bool default_color = false;
             foreach (XmlAttribute attr in tag.Attributes) {
                 string att_name = attr.Name.ToLower();
 
@@ -623,7 +623,7 @@ namespace StampApp
                     //
                     // border の線の色・デフォルト属性
                     //
-                    if (cappy = (attr.Value.ToLower() == "true")) {
+                    if (default_color = (attr.Value.ToLower() == "true")) {
                         s.border.color.kind = Color.ColorKind.COMMON;
                     }
                 } else if (att_name.CompareTo("color") == 0) {
@@ -634,7 +634,7 @@ namespace StampApp
                     // default-color="true" only changes kind. The values come from color or stay
                     // as they were, never from the shared colour. Either attribute order ends with
                     // kind COMMON.
-                    if (cappy) {
+                    if (default_color) {
                         s.border.color.kind = Color.ColorKind.COMMON;
                     }
                 }
@@ -651,7 +651,7 @@ namespace StampApp
             s.border.cirSub = 0.0f;
 
             // デフォルトカラー属性があるか
-            bool cappy = false;
+            bool default_color = false;
             foreach (XmlAttribute attr in tag.Attributes) {
                 string att_name = attr.Name.ToLower();
                 if (att_name.CompareTo("w") == 0 ||
@@ -676,7 +676,7 @@ namespace StampApp
                     //
                     // border の線の色・デフォルト属性
                     //
-                    if (cappy = (attr.Value.ToLower() == "true")) {
+                    if (default_color = (attr.Value.ToLower() == "true")) {
                         s.border.color.kind = Color.ColorKind.COMMON;
                     }
                 } else if (att_name.CompareTo("color") == 0) {
@@ -685,7 +685,7 @@ namespace StampApp
                     //
                     s.border.color = get_color(attr.Value) ?? s.border.color;
                     // Same default-color rule as in rectangle_tag.
-                    if (cappy) {
+                    if (default_color) {
                         s.border.color.kind = Color.ColorKind.COMMON;
                     }
                 }
