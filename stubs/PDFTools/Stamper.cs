@@ -12,6 +12,7 @@ using System.Drawing.Text;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Threading;
 using Docnet.Core;
 using Docnet.Core.Models;
 using PdfSharp.Drawing;
@@ -42,6 +43,8 @@ namespace PDFTools.PDFStructure
         Dictionary<string, string> userFonts;
         readonly Dictionary<string, PrivateFontCollection> fileFonts = new Dictionary<string, PrivateFontCollection>();
         readonly HashSet<string> addedFiles = new HashSet<string>();     // handed to fontconfig
+        // the thread that draws the windows, where the font map is changed (none on the command line)
+        readonly SynchronizationContext windows = SynchronizationContext.Current;
         Dictionary<string, string> fontFiles;
         HashSet<string> installed;
         string[] fontsList = new string[0];
@@ -511,18 +514,24 @@ namespace PDFTools.PDFStructure
         /// The family to draw a font file's texts with. Mono's libgdiplus draws a family of a
         /// PrivateFontCollection as specks, so there the file is handed to fontconfig, the font
         /// map of the installed fonts (the third member of libgdiplus's collection) is told so,
-        /// and the family is taken by name as an installed one.
+        /// and the family is taken by name as an installed one. The font map is changed on the
+        /// windows' thread: changed under a window's text drawing, pango crashes.
         /// </summary>
         FontFamily DrawingFamily(string file)
         {
             FontFamily f = FileFamily(file);
             if (f == null || Type.GetType("Mono.Runtime") == null) return f;
-            if (addedFiles.Add(file) && FcConfigAppFontAddFile(IntPtr.Zero, file) != 0) {
-                using (InstalledFontCollection fonts = new InstalledFontCollection()) {
-                    IntPtr native = (IntPtr)typeof(FontCollection).GetField("_nativeFontCollection",
-                        System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fonts);
-                    pango_fc_font_map_config_changed(Marshal.ReadIntPtr(native, 2 * IntPtr.Size));
-                }
+            if (addedFiles.Add(file)) {
+                SendOrPostCallback add = _ => {
+                    if (FcConfigAppFontAddFile(IntPtr.Zero, file) == 0) return;
+                    using (InstalledFontCollection fonts = new InstalledFontCollection()) {
+                        IntPtr native = (IntPtr)typeof(FontCollection).GetField("_nativeFontCollection",
+                            System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(fonts);
+                        pango_fc_font_map_config_changed(Marshal.ReadIntPtr(native, 2 * IntPtr.Size));
+                    }
+                };
+                if (windows != null) windows.Send(add, null);
+                else add(null);
             }
             return new FontFamily(f.Name);
         }
