@@ -917,22 +917,19 @@ public class PdfForm : Form {
           stm.OpenDoc(stampedPdf != "" ? stampedPdf : originalPdf, "");
           var page = new StampPage(selectedPageNumber, pageSecCmb.SelectedIndex);
           stm.PaintStampData(stmData.CreateXml(false, page));
-          var lastStampedPdf = stampedPdf;
           var failed = false;
-          stampedPdf = sfd.FileName;
           // When writing to the chosen name fails, the document is written beside it under a "_$"
           // prefix. It is closed, the target is deleted, and the temporary file is moved onto the
           // chosen name. The move needs the document closed first. When that write fails too, the
           // target is left as it was and the stamp stays placed.
-          if (stm.SavePDF(stampedPdf) != (int)Erresult.ERR_OK) {
-            stampedPdf = Path.GetDirectoryName(sfd.FileName) + @"\_$" + Path.GetFileName(sfd.FileName);
-            failed = stm.SavePDF(stampedPdf) != (int)Erresult.ERR_OK;
+          if (stm.SavePDF(sfd.FileName) != (int)Erresult.ERR_OK) {
+            var temporary = Path.GetDirectoryName(sfd.FileName) + @"\_$" + Path.GetFileName(sfd.FileName);
+            failed = stm.SavePDF(temporary) != (int)Erresult.ERR_OK;
             stm.CloseDoc();
             if (!failed) {
               File.Delete(sfd.FileName);
-              File.Move(stampedPdf, sfd.FileName);
+              File.Move(temporary, sfd.FileName);
             }
-            stampedPdf = failed ? lastStampedPdf : sfd.FileName;
           } else {
             stm.CloseDoc();
           }
@@ -943,6 +940,7 @@ public class PdfForm : Form {
             MessageBox.Show("保存失敗");
             return;
           }
+          stampedPdf = sfd.FileName;
         } else {
           return;
         }
